@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Logo : MonoBehaviour {
+	
+	public float elepsedTime = 0;
+	public float showLogoTime = 8f;
+	
+	void Start() {
+		
+		elepsedTime = 0f;
+	}
+	
+	void Update() {
+		
+		elepsedTime += Time.deltaTime;
+		
+		// Loads the Title scene from Update, once per frame until the scene changes.
+		Application.LoadLevel("Title");
+	}
+}
