@@ -62,7 +62,7 @@ public class AndroidManager : MonoBehaviour {
     }
 
     public void CashUpdate(int index) {
-        DataManager.Instance.SetCashUpdate(DataManager.Instance.costData.list[index].cash);
+        DataManager.Instance.SetCashUpdate(DataManager.Instance.costData.list[index].get_cash);
     }
     public void PurcharseRevive() {
         if (isDebug)

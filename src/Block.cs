@@ -51,7 +51,7 @@ public class Block : MonoBehaviour
 			return;
 
 		// States other than these keep the last speed, which is zero before any move.
-		if (GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.START)
+		if (GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.INIT)
 		{
 			_speed = 0.2f;
 			_stopInterval = 0.0001f;
@@ -150,7 +150,7 @@ public class Block : MonoBehaviour
 		if (HexaManager.Instance.matchBlock.Count > 0)
 			return;
 
-		if (GameManager.Instance.gameState == GameManager.GameState.END || GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.START || GameManager.Instance.gameState == GameManager.GameState.ANIMATION)
+		if (GameManager.Instance.gameState == GameManager.GameState.END || GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.INIT || GameManager.Instance.gameState == GameManager.GameState.ANIMATION)
 		{
 			HexaManager.Instance.ReGameBlockReset();
 			return;

@@ -191,7 +191,7 @@ public class EnemyFSM : FSMBase
     void Update()
     {
         // Before the second tutorial step, maps 0 and 1 use the scripted attack with no AI skills.
-        if (DataManager.Instance.gameMode == GameMode.Normal && DataManager.Instance.myData.tutoCnt < DataManager.Instance.secondTuto)
+        if (DataManager.Instance.gameMode == GameMode.SingleGame && DataManager.Instance.myData.tutoCnt < DataManager.Instance.secondTuto)
         {
             if (DataManager.Instance.SelectMapIndex == 0 || DataManager.Instance.SelectMapIndex == 1)
             {
@@ -580,7 +580,7 @@ public class EnemyFSM : FSMBase
                 return;
             }
 
-            if (DataManager.Instance.gameMode == GameMode.Normal)
+            if (DataManager.Instance.gameMode == GameMode.SingleGame)
             {
                 if (_charId[_characterIndex] == 0)
                 {
@@ -608,7 +608,7 @@ public class EnemyFSM : FSMBase
             _baseHp = _charLevelData.list[_level].baseHP;
             _currentHP = _baseHp;
 
-            if (DataManager.Instance.gameMode == GameMode.Normal)
+            if (DataManager.Instance.gameMode == GameMode.SingleGame)
             {
                 // Tutorial maps 0 and 1 use fixed weak stats instead of the table.
                 if (DataManager.Instance.myData.tutoCnt < DataManager.Instance.secondTuto)
@@ -713,7 +713,7 @@ public class EnemyFSM : FSMBase
             }
 
             // Normal mode uses the raw id and no frame, ignoring the folded index.
-            if (DataManager.Instance.gameMode == GameMode.Normal)
+            if (DataManager.Instance.gameMode == GameMode.SingleGame)
             {
                 idx = charId;
 
@@ -934,7 +934,7 @@ public class EnemyFSM : FSMBase
     /// </summary>
     void TotalCharacterHP()
     {
-        if (DataManager.Instance.gameMode == GameMode.VsGame || DataManager.Instance.gameMode == GameMode.Normal)
+        if (DataManager.Instance.gameMode == GameMode.VsGame || DataManager.Instance.gameMode == GameMode.SingleGame)
         {
             for (int i = 0; i < 3; i++)
             {

@@ -136,7 +136,7 @@ public class HexaManager : MonoBehaviour {
 		
 		blocks = new Block[(int)TILE_NUM.x,(int)TILE_NUM.y];
 		
-		if(DataManager.Instance.gameMode == GameMode.Stage){
+		if(DataManager.Instance.gameMode == GameMode.SingleGame){
 			CustomBlockSet(DataManager.Instance.SelectMapIndex);
 		}
 	}

@@ -14,7 +14,8 @@ public class Logo : MonoBehaviour {
 		
 		elepsedTime += Time.deltaTime;
 		
-		// Loads the Title scene from Update, once per frame until the scene changes.
-		Application.LoadLevel("Title");
+		// Loads the Title scene once the logo has shown for showLogoTime.
+		if(elepsedTime >= showLogoTime)
+			Application.LoadLevel("Title");
 	}
 }

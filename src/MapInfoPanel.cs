@@ -119,7 +119,7 @@ public class MapInfoPanel : MonoBehaviour
 
   void ShowInfo()
   {
-    if (DataManager.Instance.gameMode == GameMode.StageGame || DataManager.Instance.gameMode == GameMode.InfiniteGame)
+    if (DataManager.Instance.gameMode == GameMode.SingleGame || DataManager.Instance.gameMode == GameMode.InfiniteGame)
     {
       _lbBest.text = "Best Score";
       _lbStarCount.gameObject.SetActive(true);

@@ -106,7 +106,7 @@ public class PlayerFSM : FSMBase
 	void Update()
 	{
 		// Buff timers only advance while the game is neither ready, starting nor ended.
-		if (GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.END || GameManager.Instance.gameState == GameManager.GameState.START)
+		if (GameManager.Instance.gameState == GameManager.GameState.READY || GameManager.Instance.gameState == GameManager.GameState.END || GameManager.Instance.gameState == GameManager.GameState.INIT)
 			return;
 
 		SkillTimer();

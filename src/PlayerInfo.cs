@@ -180,7 +180,7 @@ public class PlayerInfo : MonoBehaviour
         // Tells the lobby which slot is being changed before switching to lobby state 2.
         _lobbyEvent.isChange = true;
         _lobbyEvent.clickCharIdx = slotNum;
-        LobbyManager.Instance.changeLobbyState.SetLobby(2);
+        LobbyManager.Instance.changeLobbyState.SetLobby(2, 0f);
         _boxCollider.enabled = true;
     }
 

@@ -25,6 +25,7 @@ public class SceneLoad : MonoBehaviour
 		if(!DataManager.Instance.isLogin)
 		{
 			StartCoroutine(OnLogin());
+			StartCoroutine(WaitingNetwork());
 		}
 
 		StartCoroutine(Loading());

@@ -87,7 +87,7 @@ public class SkillBtnFillUpdate : MonoBehaviour
 
     void OnClick()
     {
-        if(!isFillEnd || GameManager.Instance.gameState == GameManager.GameState.NULL || GameManager.Instance.gameState == GameManager.GameState.READY ||
+        if(!isFillEnd || GameManager.Instance.gameState == GameManager.GameState.INIT || GameManager.Instance.gameState == GameManager.GameState.READY ||
         GameManager.Instance.gameState == GameManager.GameState.END)
         {
             return;

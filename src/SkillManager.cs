@@ -74,7 +74,7 @@ public class SkillManager : MonoBehaviour {
 	void Update()
 	{
 		if(GameManager.Instance.gameState == GameManager.GameState.READY ||
-		   GameManager.Instance.gameState == GameManager.GameState.NONE ||
+		   GameManager.Instance.gameState == GameManager.GameState.INIT ||
 		   GameManager.Instance.gameState == GameManager.GameState.END)
 		{
 			return;

@@ -10,6 +10,16 @@ public class SystemManager : MonoBehaviour {
 	bool _isSound;
 	public AudioClip[] soundSfx;
 	
+	/// <summary>
+	/// Indexes of soundSfx: WIN is 6, the jingle the result panels play when shown (lose is 7);
+	/// OK, one per star won, takes the free slot 10.
+	/// </summary>
+	public enum AudioClipName
+	{
+		WIN = 6,
+		OK = 10
+	}
+	
 	static SystemManager _instance; 
 	
 	public static SystemManager Instance

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class TitleEvent : MonoBehaviour {
 	
-	GameObject _loading				= null;
+	public GameObject _loading		= null;
 
 	public GameObject touchToStart	= null;
 	

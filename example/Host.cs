@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Does Unity's part: builds each scene's objects when the game loads it by name, runs frames on
+/// a fixed step, and takes typed lines as the player's hands and eyes.
+/// </summary>
+public class Host
+{
+	public const float Step = 0.02f;
+
+	public Host()
+	{
+		Engine.Reset();
+		Engine.SceneBuilder = Scenes.Build;
+		Application.LoadLevel("Logo");
+		Frame();
+	}
+
+	public string Scene { get { return Application.loadedLevelName; } }
+	public bool Quit { get { return Engine.QuitRequested; } }
+
+	public void Frame() { Engine.Step(Step); }
+
+	public void Wait(float seconds)
+	{
+		for(float t = 0; t < seconds - 1e-4f && !Quit; t += Step) Frame();
+	}
+
+	/// <summary>An active object by name or by the end of its path.</summary>
+	public static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if(go == null) throw new ArgumentException("nothing active named " + path);
+		return go;
+	}
+
+	/// <summary>NGUI's OnClick to the object, which runs its UIButton.onClick; then a frame.</summary>
+	public void Tap(string path)
+	{
+		Find(path).SendMessage("OnClick");
+		Frame();
+	}
+
+	public void Type(string path, string text)
+	{
+		Find(path).GetComponent<UIInput>().value = text;
+		Frame();
+	}
+
+	public void Pointer(float x, float y, int phase)
+	{
+		Input.Pointer(new Vector2(x, y), phase);
+		Frame();
+	}
+
+	public void Key(KeyCode key)
+	{
+		Input.PressKey(key);
+		Frame();
+	}
+
+	/// <summary>The scene, then each active object's label text, sprite and collider.</summary>
+	public string Screen()
+	{
+		StringBuilder sb = new StringBuilder("scene " + Scene + "\n");
+		foreach(GameObject go in Engine.Objects)
+			if(go.transform.parent == null) Print(go, go.name, sb);
+		return sb.ToString();
+	}
+
+	static void Print(GameObject go, string path, StringBuilder sb)
+	{
+		if(!go.activeInHierarchy) return;
+		UILabel label = go.GetComponent<UILabel>();
+		if(label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append("label ").Append(path).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
+		UISprite sprite = go.GetComponent<UISprite>();
+		if(sprite != null && sprite.enabled) sb.Append("sprite ").Append(path).Append(": ").Append(sprite.spriteName).Append('\n');
+		Collider collider = go.GetComponent<Collider>();
+		if(collider != null && collider.enabled)
+		{
+			Vector3 p = go.transform.position;
+			sb.Append("collider ").Append(path).Append(string.Format(CultureInfo.InvariantCulture, " at {0:0.#} {1:0.#}", p.x, p.y)).Append('\n');
+		}
+		for(int i = 0; i < go.transform.childCount; i++)
+		{
+			GameObject child = go.transform.GetChild(i).gameObject;
+			Print(child, path + "/" + child.name, sb);
+		}
+	}
+
+	/// <summary>One typed line. Returns what it prints.</summary>
+	public string Command(string line)
+	{
+		string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if(w.Length == 0 || w[0].StartsWith("#")) return "";
+		try
+		{
+			switch(w[0])
+			{
+				case "wait": Wait(Num(w[1])); return "";
+				case "tap": Tap(w[1]); return "";
+				case "type": Type(w[1], w.Length > 2 ? w[2] : ""); return "";
+				case "press": Pointer(Num(w[1]), Num(w[2]), 0); return "";
+				case "drag": Pointer(Num(w[1]), Num(w[2]), 1); return "";
+				case "release": Pointer(Num(w[1]), Num(w[2]), 2); return "";
+				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return "";
+				case "screen": return Screen();
+			}
+			return "unknown command: " + w[0] + "\n";
+		}
+		catch(Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+		{
+			return "error: " + e.Message + "\n";
+		}
+	}
+
+	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	public void Run(TextReader input, TextWriter output)
+	{
+		Engine.Log = output.WriteLine;
+		string line;
+		while(!Quit && (line = input.ReadLine()) != null)
+			output.Write(Command(line));
+	}
+}
