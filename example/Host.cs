@@ -76,6 +76,9 @@ public class Host
 	static void Print(GameObject go, string path, StringBuilder sb)
 	{
 		if(!go.activeInHierarchy) return;
+		// Panels are hidden by parking them far off the screen.
+		Vector3 at = go.transform.position;
+		if(Math.Abs(at.x) > 1000 || Math.Abs(at.y) > 1000) return;
 		UILabel label = go.GetComponent<UILabel>();
 		if(label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append("label ").Append(path).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
 		UISprite sprite = go.GetComponent<UISprite>();
@@ -83,8 +86,7 @@ public class Host
 		Collider collider = go.GetComponent<Collider>();
 		if(collider != null && collider.enabled)
 		{
-			Vector3 p = go.transform.position;
-			sb.Append("collider ").Append(path).Append(string.Format(CultureInfo.InvariantCulture, " at {0:0.#} {1:0.#}", p.x, p.y)).Append('\n');
+			sb.Append("collider ").Append(path).Append(string.Format(CultureInfo.InvariantCulture, " at {0:0.##} {1:0.##}", at.x, at.y)).Append('\n');
 		}
 		for(int i = 0; i < go.transform.childCount; i++)
 		{

@@ -670,7 +670,7 @@ public class DataManager : MonoBehaviour {
 	}
 
 	void InfiniteFatiqueUpdate() {
-		AndroidManager.Instance.InfiniteFatiqueUpdate();
+		AndroidManager.Instance.PurcharsInfiniteFatique();
 		
 		if(_popupBtn != null) Destroy(_popupBtn);
 	}
@@ -1141,6 +1141,7 @@ public class DataManager : MonoBehaviour {
 			// scene loaded.
 			if((int)error == 0) {
 				PlayerPrefs.DeleteAll();
+				isLogin = false;
 				Application.LoadLevel("Title");				
 			}
 			else {

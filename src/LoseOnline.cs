@@ -63,6 +63,6 @@ public class LoseOnline : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		// Needs a sibling named "ResultBtn". Its buttons appear 0.5s after the scores.
-		transform.parent.FindChild("ResultBtn").GetComponent<ResultBtn>().SetBtn(ResultBtn.ResultState.WinState);
+		transform.parent.FindChild("ResultBtn").GetComponent<ResultBtn>().SetBtn(ResultBtn.ResultState.LoseState);
 	}
 }

@@ -269,13 +269,10 @@ public class RankLobby : LobbyBase
             return;
         }
 
-        int indexMin = DataManager.Instance.myData.recommendRankDataList[0].rank;
         int indexMax = DataManager.Instance.myData.recommendRankDataList.Count;
 
-        // The lower bound is the first row's rank, not 0, and the upper bound is exclusive, so the
-        // pick only lands in range when that rank is small enough; for example rank 1 with 5 rows
-        // picks an index from 1 to 4.
-        int index = UnityEngine.Random.Range(indexMin, indexMax);
+        // Any row of the recommended list; the upper bound is exclusive.
+        int index = UnityEngine.Random.Range(0, indexMax);
 
         // With fewer than two entries in the full ranking no opponent is set.
         if(DataManager.Instance.myData.rankDataList.Count < 2 ) return;

@@ -234,7 +234,7 @@ public class ResultPanel : MonoBehaviour
 
         yield return new WaitForSeconds(0.1f);
 
-        string url = "http://203.0.113.10/rankserver/user_rank_update.php";
+        string url = DataManager.SERVER_URL + "user_rank_update.php";
         WWWForm sendData = new WWWForm();
 
         sendData.AddField("uid", DataManager.Instance.myData.uid);

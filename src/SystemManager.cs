@@ -251,7 +251,7 @@ public class SystemManager : MonoBehaviour {
 	
 	IEnumerator OnGameExit(){
 		
-		string url 		= "http://203.0.113.10/Hexagame/user_rank_update.php";
+		string url 		= DataManager.SERVER_URL + "user_rank_update.php";
 		WWWForm sendData = new WWWForm();
 		sendData.AddField("uid", DataManager.Instance.myData.uid);
 		
@@ -289,7 +289,7 @@ public class SystemManager : MonoBehaviour {
 	
 	IEnumerator OnGameMenu(){
 		
-		string url = "http://203.0.113.10/Hexagame/user_rank_update.php";
+		string url = DataManager.SERVER_URL + "user_rank_update.php";
 		WWWForm sendData = new WWWForm();
 		sendData.AddField("uid", DataManager.Instance.myData.uid);
 		
@@ -331,7 +331,7 @@ public class SystemManager : MonoBehaviour {
 	
 	IEnumerator OnApplicastionExit(){
 		
-		string url = "http://203.0.113.10/Hexagame/user_rank_update.php";
+		string url = DataManager.SERVER_URL + "user_rank_update.php";
 		WWWForm sendData = new WWWForm();
 		sendData.AddField("uid", DataManager.Instance.myData.uid);
 		

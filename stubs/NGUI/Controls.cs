@@ -9,7 +9,7 @@ public class UIButton : MonoBehaviour
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public GameObject tweenTarget;
 	public string pressedSprite;
-	string mNormalSprite;
+	[SerializeField] string mNormalSprite;
 
 	// The normal sprite shows on the tween target's UISprite (the button's own object if unset).
 	public string normalSprite
@@ -36,7 +36,7 @@ public class UIToggle : MonoBehaviour
 
 	public int group;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	bool mValue;
+	[SerializeField] bool mValue;
 
 	// Turning a grouped toggle on turns the others of its group off.
 	public bool value
@@ -66,7 +66,7 @@ public class UIToggle : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-	float mValue;
+	[SerializeField] float mValue;
 
 	public float value
 	{
@@ -78,7 +78,7 @@ public class UISlider : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	string mValue = "";
+	[SerializeField] string mValue = "";
 
 	public string value
 	{

@@ -25,7 +25,7 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	string mText = "";
+	[SerializeField] string mText = "";
 
 	public string text
 	{
@@ -37,7 +37,7 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName;
-	float mFill = 1f;
+	[SerializeField] float mFill = 1f;
 
 	public float fillAmount
 	{
