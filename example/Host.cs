@@ -42,7 +42,20 @@ public class Host
 	/// <summary>NGUI's OnClick to the object, which runs its UIButton.onClick; then a frame.</summary>
 	public void Tap(string path)
 	{
-		Find(path).SendMessage("OnClick");
+		GameObject go = Find(path);
+		Collider collider = go.GetComponent<Collider>();
+		if(collider == null || !collider.enabled) throw new ArgumentException(path + " takes no tap");
+		go.SendMessage("OnClick");
+		Frame();
+	}
+
+	/// <summary>A tap at a point: OnClick to the collider there, as NGUI's camera sends it.</summary>
+	public void TapAt(float x, float y)
+	{
+		RaycastHit hit;
+		if(!Physics.Raycast(new Ray(new Vector3(x, y, -10000f), Vector3.forward), out hit, Mathf.Infinity))
+			throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "nothing to tap at {0} {1}", x, y));
+		hit.transform.gameObject.SendMessage("OnClick");
 		Frame();
 	}
 
@@ -105,7 +118,7 @@ public class Host
 			switch(w[0])
 			{
 				case "wait": Wait(Num(w[1])); return "";
-				case "tap": Tap(w[1]); return "";
+				case "tap": if(w.Length > 2) TapAt(Num(w[1]), Num(w[2])); else Tap(w[1]); return "";
 				case "type": Type(w[1], w.Length > 2 ? w[2] : ""); return "";
 				case "press": Pointer(Num(w[1]), Num(w[2]), 0); return "";
 				case "drag": Pointer(Num(w[1]), Num(w[2]), 1); return "";

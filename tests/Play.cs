@@ -16,6 +16,32 @@ public abstract class Play : IDisposable
 		Engine.Reset();
 	}
 
+	/// <summary>A start as the player makes it: the logo, Title, a tap to start, Loading, the menu.</summary>
+	protected static Host Start()
+	{
+		Host host = new Host();
+		host.Wait(9f);
+		host.Tap("touchToStart");
+		host.Wait(4f);
+		Assert.Equal("Menu", host.Scene);
+		return host;
+	}
+
+	/// <summary>A new player's start, past the ID popup.</summary>
+	protected static Host NewPlayer(string id = "rex")
+	{
+		Host host = Start();
+		host.Type("inputID", id);
+		host.Tap("confirmBtn");
+		host.Wait(1f);
+		return host;
+	}
+
+	protected static MyData Saved
+	{
+		get { DataManager.Instance.DataLoad(); return DataManager.Instance.myData; }
+	}
+
 	public virtual void Dispose()
 	{
 		Engine.Reset();

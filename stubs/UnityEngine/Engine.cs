@@ -56,6 +56,7 @@ namespace UnityEngine
 			Resources.Reset();
 			PlayerPrefs.Reload();
 			AndroidJavaObject.SetPaid(false);
+			AudioListener.volume = 1f;
 		}
 
 		internal static IEnumerable<GameObject> Live() { return _live.ToArray(); }
@@ -373,7 +374,9 @@ namespace UnityEngine
 			foreach(GameObject go in _live.ToArray())
 				if(!go._destroyed && go.transform.parent == null && !_kept.Contains(go)) DestroyNow(go);
 			_toDestroy.RemoveAll(d => d.Key == null);
-			string loaded = SceneBuilder == null ? null : SceneBuilder(name);
+			string loaded = null;
+			try { loaded = SceneBuilder == null ? null : SceneBuilder(name); }
+			catch(Exception e) { LogException(e); }
 			if(loaded == null) Log("Level '" + name + "' couldn't be loaded");
 			else Application.loadedLevelName = loaded;
 			if(op != null) op.isDone = true;
