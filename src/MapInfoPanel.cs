@@ -54,12 +54,12 @@ public class MapInfoPanel : MonoBehaviour
 
   void Update()
   {
-    // In lobby states 7 and 8 the start button is relabelled and turned into the versus button,
-    // and this is reapplied every frame.
+    // On the map (state 7) the start button leads to item selection; on item selection (state 8)
+    // it starts the race. This is reapplied every frame.
     if (LobbyManager.Instance.LobbyState == 7)
     {
       _btnLabel.text = DataManager.Instance.GetTextData(55);
-      _menuChange.btn_menu = MenuChange.BtnMenu.Btn_Vs;
+      _menuChange.btn_menu = MenuChange.BtnMenu.Btn_Item;
     }
 
     if (LobbyManager.Instance.LobbyState == 8)
