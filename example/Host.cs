@@ -96,6 +96,8 @@ public class Host
 		if(label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append("label ").Append(path).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
 		UISprite sprite = go.GetComponent<UISprite>();
 		if(sprite != null && sprite.enabled) sb.Append("sprite ").Append(path).Append(": ").Append(sprite.spriteName).Append('\n');
+		SpriteRenderer art = go.GetComponent<SpriteRenderer>();
+		if(art != null && art.enabled && art.sprite != null) sb.Append("sprite ").Append(path).Append(": ").Append(art.sprite.name).Append('\n');
 		Collider collider = go.GetComponent<Collider>();
 		if(collider != null && collider.enabled)
 		{

@@ -12,8 +12,10 @@ public static partial class Scenes
 
 	/// <summary>The menu tutorial's texts are TextData rows TutoTextBase + step.</summary>
 	const int TutoTextBase = 118;
-	/// <summary>The menu tutorial's steps that go on by a tap; the others go on as the player does what they ask.</summary>
-	static readonly int[] TappedSteps = { 0, 1, 2, 3 };
+	/// <summary>The menu tutorial's steps that go on by a tap; the others go on as the player does what they ask.
+	/// No code completes these: 0 hello, 4 the map, 7 the items, 13 the card coming in (CardPick only re-shows it),
+	/// 16 the dictionary, 27 the last word (VsLobby only hides it).</summary>
+	static readonly int[] TappedSteps = { 0, 4, 7, 13, 16, 27 };
 
 	/// <summary>Builds the named scene (whatever its case) and gives back its own name.</summary>
 	public static string Build(string name)

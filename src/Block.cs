@@ -142,6 +142,21 @@ public class Block : MonoBehaviour
 		HexaManager.Instance.DestroyBlock((int)currentIndex.x, (int)currentIndex.y);
 	}
 
+	void OnMouseDown()
+	{
+		ClickThisBlock();
+	}
+
+	void OnMouseEnter()
+	{
+		DragThisBlock();
+	}
+
+	void OnMouseUp()
+	{
+		ReleaseThisBlock();
+	}
+
 	/// <summary>
 	/// Starts a chain or fires a skill tile; ignored while a chain is already held.
 	/// </summary>

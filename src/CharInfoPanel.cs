@@ -155,9 +155,8 @@ public class CharInfoPanel : MonoBehaviour
 					CharacterLevelData data = DataManager.Instance.characterLevelData(DataManager.Instance.myData.charDataList[i].characterId);
 					int maxLv = data.list.Count - 1;
 
-					// The cap check reads the saved level, not the animated _level. The maximum
-					// level is list.Count - 1.
-					if (DataManager.Instance.myData.charDataList[i].level >= maxLv)
+					// The maximum level is list.Count - 1.
+					if (_level[i] >= maxLv)
 					{
 						expObj[i].SetActive(false);
 					}

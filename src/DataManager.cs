@@ -664,7 +664,7 @@ public class DataManager : MonoBehaviour {
 		_popupBtn = LobbyBase.LoadPanel("Popup");			
 		_popupBtn.GetComponent<Popup>().popupState = PopupState.YesNo;
 
-		string costAmount = string.Format("{0:#,###}", Instance.costData.list[0].fatique_cost + " " + Instance.GetTextData(66));			
+		string costAmount = string.Format("{0:#,###}", Instance.costData.list[0].fatique_cost) + " " + Instance.GetTextData(66);			
 		_popupBtn.GetComponent<Popup>().SetMessageLabel(Instance.GetTextData(110), costAmount);
 		_popupBtn.GetComponent<Popup>().okBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(this, "InfiniteFatiqueUpdate"));
 	}
@@ -1142,6 +1142,8 @@ public class DataManager : MonoBehaviour {
 			if((int)error == 0) {
 				PlayerPrefs.DeleteAll();
 				isLogin = false;
+				rankUpdate = false;
+				gameMode = GameMode.SingleGame;
 				Application.LoadLevel("Title");				
 			}
 			else {

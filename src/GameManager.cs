@@ -650,7 +650,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		enemyWin.SetActive(true);
-		StartCoroutine(Result(false,2.0f));
+		StartCoroutine(CreateRevivePopup());
 	}
 
     public void ReviveCharacter()

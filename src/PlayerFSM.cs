@@ -99,6 +99,7 @@ public class PlayerFSM : FSMBase
 		// Must follow SetPlayerCharacter only in the sense that both read the same slot data;
 		// _startHp is fixed here from the sum.
 		TotalCharacterHP();
+		SetStarCount();
 
 		base.Awake();
 	}

@@ -16,7 +16,7 @@ public class TimeOverChar : MonoBehaviour
 		_tempIdx = 0;
 	}
 
-	void Enable()
+	void OnEnable()
 	{
 		charSpr.spriteName = _sprName[_index];
 	}

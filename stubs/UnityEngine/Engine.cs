@@ -176,6 +176,7 @@ namespace UnityEngine
 
 		internal static void Send(GameObject go, string method, object value, bool withValue)
 		{
+			if(!go.activeInHierarchy) return;
 			foreach(Component c in go.components.ToArray())
 				if(c is MonoBehaviour && !c._destroyed) Call(c, method, value, withValue);
 		}
