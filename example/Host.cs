@@ -44,7 +44,7 @@ public class Host
 	{
 		GameObject go = Find(path);
 		Collider collider = go.GetComponent<Collider>();
-		if(collider == null || !collider.enabled) throw new ArgumentException(path + " takes no tap");
+		if(collider == null || !collider.enabled || Hidden(go)) throw new ArgumentException(path + " takes no tap");
 		go.SendMessage("OnClick");
 		Frame();
 	}
@@ -86,12 +86,18 @@ public class Host
 		return sb.ToString();
 	}
 
+	/// <summary>Parked far off the screen, as panels are hidden, or scaled to nothing.</summary>
+	static bool Hidden(GameObject go)
+	{
+		Vector3 at = go.transform.position, scale = go.transform.lossyScale;
+		return Math.Abs(at.x) > 1000 || Math.Abs(at.y) > 1000 || scale.x == 0 || scale.y == 0;
+	}
+
 	static void Print(GameObject go, string path, StringBuilder sb)
 	{
 		if(!go.activeInHierarchy) return;
-		// Panels are hidden by parking them far off the screen.
+		if(Hidden(go)) return;
 		Vector3 at = go.transform.position;
-		if(Math.Abs(at.x) > 1000 || Math.Abs(at.y) > 1000) return;
 		UILabel label = go.GetComponent<UILabel>();
 		if(label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append("label ").Append(path).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
 		UISprite sprite = go.GetComponent<UISprite>();

@@ -46,7 +46,7 @@ namespace UnityEngine
 		{
 			Vector3 c = transform.TransformPoint(center);
 			Vector3 s = Vector3.Scale(size, transform.lossyScale);
-			return Math.Abs(p.x - c.x) <= Math.Abs(s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(s.y) / 2;
+			return s.x != 0 && s.y != 0 && Math.Abs(p.x - c.x) <= Math.Abs(s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(s.y) / 2;
 		}
 	}
 
