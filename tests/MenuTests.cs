@@ -409,24 +409,7 @@ public class MenuTests : Play
 	const int PickSeed = 7;
 
 	/// <summary>A new player's start, then saved past the menu tutorial (tutoCnt 29) with today's attendance done, and a second start.</summary>
-	static Host Veteran(Action<MyData> setup = null)
-	{
-		NewPlayer();
-		MyData data = DataManager.Instance.myData;
-		data.tutoCnt = 29;
-		data.attendtimer = (int)DataManager.Instance.CalculateTime();
-		if(setup != null) setup(data);
-		DataManager.Instance.DataSave();
-		return Restart();
-	}
 
-	static Host Restart()
-	{
-		Engine.Reset();
-		Host host = Start();
-		host.Wait(1f);
-		return host;
-	}
 
 	static CharacterData Card(int id, int index)
 	{
@@ -444,10 +427,6 @@ public class MenuTests : Play
 		stage.count = stars;
 		return stage;
 	}
-
-	static string Text(int row) { return DataManager.Instance.GetTextData(row); }
-
-	static string CardName(int id) { return DataManager.Instance.characterLevelData(id).list[0].charName; }
 
 	/// <summary>The lobby panels on the screen (the background aside).</summary>
 	static string[] Panels(Host host)

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Text.Json;
 using Boomlagoon.JSON;
 using UnityEngine;
 using Xunit;
@@ -9,7 +7,6 @@ using Xunit;
 /// <summary>The online jobs through the host against the game server stand-in on a free loopback port.</summary>
 public class OnlineTests : Play
 {
-	static readonly HttpClient Http = new HttpClient();
 	readonly Server.GameServer _server = new Server.GameServer(0);
 
 	public OnlineTests()
@@ -40,36 +37,7 @@ public class OnlineTests : Play
 		Environment.SetEnvironmentVariable("WWW_HOSTS", new Uri(DataManager.SERVER_URL).Host + "=127.0.0.1:" + _server.Port);
 	}
 
-	JsonElement Post(string page, Dictionary<string, string> form)
-	{
-		HttpResponseMessage reply = Http.PostAsync("http://127.0.0.1:" + _server.Port + "/Hexagame/" + page, new FormUrlEncodedContent(form)).Result;
-		return JsonDocument.Parse(reply.Content.ReadAsStringAsync().Result).RootElement;
-	}
-
-	/// <summary>Another player, as their own game makes them: a record, then a race result that sets their team and score.</summary>
-	void Rival(string account, int score, string team = "0305")
-	{
-		int pid = Post("user_rankInfo.php", new Dictionary<string, string> { { "account", account }, { "userID", account } }).GetProperty("pid").GetInt32();
-		Post("user_rank_update.php", new Dictionary<string, string> { { "uid", pid.ToString() }, { "char_0", team }, { "char_1", "0000" }, { "char_2", "0000" }, { "point", score.ToString() } });
-	}
-
-	static string Text(int row) { return DataManager.Instance.GetTextData(row); }
-
 	static int Now() { return (int)DataManager.Instance.CalculateTime(); }
-
-	/// <summary>A player past the tutorials, today's attendance taken, card 1 in the first slot.</summary>
-	static Host Veteran(Action<MyData> setUp = null)
-	{
-		NewPlayer();
-		MyData data = DataManager.Instance.myData;
-		data.tutoCnt = DataManager.Instance.secondTuto;
-		data.attendtimer = Now();
-		data.invenDataList[0].equip = 1;
-		if(setUp != null) setUp(data);
-		DataManager.Instance.DataSave();
-		Engine.Reset();
-		return Start();
-	}
 
 	/// <summary>The Rank button, and the time its chain of five requests takes.</summary>
 	static void Rank(Host host)
@@ -118,8 +86,8 @@ public class OnlineTests : Play
 	public void RankButtonShowsMyRankTheChallengersAndTheWholeListThenReusesThem()
 	{
 		for(int i = 1; i <= 31; i++)
-			Rival("r" + i.ToString("00"), 3200 - 100 * i);
-		Host host = Veteran();
+			Rival(_server, "r" + i.ToString("00"), 3200 - 100 * i);
+		Host host = Racer();
 		Rank(host);
 		string challengers = host.Screen();
 		Assert.Contains("MyRankInfo(Clone)/rankOrder: 32", challengers);
@@ -155,8 +123,8 @@ public class OnlineTests : Play
 	[Fact]
 	public void ChallengeSpendsOnlineStaminaGoesThroughItemsToTheRivalThenLocksThemForAnHour()
 	{
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		host.Tap("challengeBtn");
 		host.Wait(0.5f);
@@ -182,8 +150,8 @@ public class OnlineTests : Play
 	[Fact]
 	public void AutoMatchFindsTheOnlyRivalThenFindsNoneWhileTheyAreLocked()
 	{
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		host.Tap("autoMatchBtn");
 		Assert.Contains("VsPopup(Clone)/popupObj/msglb2: " + Text(88), host.Screen());
@@ -210,8 +178,8 @@ public class OnlineTests : Play
 	[Fact]
 	public void WithNoOnlineStaminaAChallengeOrAutoMatchOffersTheRefillWhichGrantsNothingUnpaid()
 	{
-		Rival("bob", 500);
-		Host host = Veteran(data => { data.fatique[1] = 0; data.onlinetimer = Now(); });
+		Rival(_server, "bob", 500);
+		Host host = Racer(data => { data.fatique[1] = 0; data.onlinetimer = Now(); });
 		Rank(host);
 		Assert.Contains("RankFatiguePanel(Clone)/lbFatiqueNum: 0", host.Screen());
 		host.Tap("challengeBtn");
@@ -231,8 +199,8 @@ public class OnlineTests : Play
 	[Fact]
 	public void VersusWinAndLossSendTheirRankPointsAndShowTheScoreTheServerReturns()
 	{
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		host.Tap("challengeBtn");
 		host.Wait(0.5f);
@@ -266,9 +234,9 @@ public class OnlineTests : Play
 	[Fact]
 	public void LeavingAVersusRaceEarlyCostsThreeHundredPoints()
 	{
-		Rival("ann", 600);
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "ann", 600);
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		host.Tap("challengeBtn");
 		host.Wait(0.5f);
@@ -291,21 +259,21 @@ public class OnlineTests : Play
 		host.Tap("okBtn");
 		host.Wait(0.5f);
 		Assert.True(host.Quit);
-		Assert.Contains("\"score\":-600", Post("show_rank.php", new Dictionary<string, string>()).ToString());
+		Assert.Contains("\"score\":-600", Post(_server, "show_rank.php"));
 	}
 
 	[Fact]
 	public void DeleteMyDataAsksTheServerThenStartsANewProfileAtTitle()
 	{
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		string account = DataManager.Instance.myData.account;
 		host.Tap("optionBtn");
 		host.Tap("deleteBtn");
 		host.Wait(1f);
 		Assert.Equal("Title", host.Scene);
-		Assert.DoesNotContain(account, Post("show_rank.php", new Dictionary<string, string>()).ToString());
+		Assert.DoesNotContain(account, Post(_server, "show_rank.php"));
 
 		host.Tap("touchToStart");
 		host.Wait(4f);
@@ -328,7 +296,7 @@ public class OnlineTests : Play
 	[Fact]
 	public void WithTheServerDownRankAndDeleteShowTheNetworkPopupAndTheGameGoesOn()
 	{
-		Host host = Veteran();
+		Host host = Racer();
 		ServerDown();
 		Rank(host);
 		Assert.Contains("Popup(Clone)/popupObj/msglb: " + Text(2), host.Screen());
@@ -353,8 +321,8 @@ public class OnlineTests : Play
 	[Fact]
 	public void WithTheServerDownAVersusResultAsksAgainUntilTheServerAnswers()
 	{
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		Rank(host);
 		host.Tap("challengeBtn");
 		host.Wait(0.5f);
@@ -422,9 +390,9 @@ public class OnlineTests : Play
 	[Fact]
 	public void AChallengeLocksThatRivalForAnHourFromItsStart()
 	{
-		Rival("ann", 600);
-		Rival("bob", 500);
-		Host host = Veteran();
+		Rival(_server, "ann", 600);
+		Rival(_server, "bob", 500);
+		Host host = Racer();
 		DataManager.Instance.ChallengerUserLoad();
 		DataManager.Instance.AddChallengeUser("ann", Now() - 3600);
 		DataManager.Instance.AddChallengeUser("bob", Now() - 3590);
