@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm: a real HTTP request (a form is POSTed, a bare URL is
 // a GET). The URL's host goes through the setting WWW_HOSTS ("host=host:port[,...]"), so the
-// server address written in the code is never called.
+// server address written in the code is never called: a host it doesn't name, other than this
+// machine, is not called at all.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -41,13 +42,14 @@ namespace UnityEngine
 				if(kv.Length == 2 && (kv[0] == uri.Host || kv[0] == uri.Authority))
 					return uri.Scheme + "://" + kv[1] + uri.PathAndQuery;
 			}
-			return url;
+			return uri.IsLoopback ? url : null;
 		}
 
 		async Task Send(string url, WWWForm form)
 		{
 			try
 			{
+				if(url == null) throw new HttpRequestException("Cannot connect to destination host (not in WWW_HOSTS)");
 				HttpResponseMessage reply = form == null ? await _client.GetAsync(url)
 					: await _client.PostAsync(url, new FormUrlEncodedContent(form.fields));
 				text = await reply.Content.ReadAsStringAsync();
