@@ -65,8 +65,8 @@ namespace UnityEngine
 		internal static void Register(GameObject go) { _live.Add(go); }
 
 		/// <summary>While suspended, new components wait to wake until the outermost Resume, as a scene or a clone is put together whole.</summary>
-		public static void Suspend() { _suspend++; }
-		public static void Resume()
+		internal static void Suspend() { _suspend++; }
+		internal static void Resume()
 		{
 			if(--_suspend > 0) return;
 			List<Behaviour> waiting = new List<Behaviour>(_pending);
