@@ -128,6 +128,7 @@ public class RankLobby : LobbyBase
             tempRank = DataManager.Instance.myData.recommendRankDataList[count].rank;
             tempScore = DataManager.Instance.myData.recommendRankDataList[count].score;
         }
+        DataManager.Instance.myData.recommendRankDataList[count].rankOrder = tempRankInfo.rankOrder;
 
         // The player's own row in the recommended list sets the rank shown in the player's own
         // info.

@@ -148,9 +148,9 @@ public class OnlineTests : Play
 	}
 
 	[Fact]
-	public void AutoMatchFindsTheOnlyRivalThenFindsNoneWhileTheyAreLocked()
+	public void AutoMatchFindsTheOnlyRivalPricesTheWinByTheirRankThenFindsNoneWhileTheyAreLocked()
 	{
-		Rival(_server, "bob", 500);
+		Rival(_server, "bob", -100);   // bob ranks 2nd under rex's 0
 		Host host = Racer();
 		Rank(host);
 		host.Tap("autoMatchBtn");
@@ -162,6 +162,12 @@ public class OnlineTests : Play
 		host.Wait(2.3f);
 		Assert.Contains("VsPanel(Clone)/enemyName: bob", host.Screen());
 		Assert.Equal(4, Saved.fatique[1]);
+		host.Wait(7f);
+		GameManager.Instance.resultObj.SetActive(true);
+		GameManager.Instance.resultObj.GetComponent<ResultPanel>().SetResultPanel(true);
+		host.Wait(1f);
+		Assert.Contains("resultObj/winOnline/lbPoint: 10\n", host.Screen());
+		Assert.Matches("\"userID\":\"rex\"[^}]*\"score\":10[,}]", Post(_server, "show_rank.php").Replace(" ", ""));
 
 		Engine.Reset();
 		host = Start();
