@@ -63,7 +63,7 @@ public class OnlineEnter : MonoBehaviour
 
 	IEnumerator OnGetMyRankOrder() {
 		// 자신의 랭킹을 불러오는 부분.
-		string url = DataManager.SERVER_URL + "user_myOrder.php";	// 테스트
+		string url = DataManager.SERVER_URL + "user_myOrder.php";
 
 		yield return new WaitForSeconds(0.1f);
 
@@ -97,7 +97,7 @@ public class OnlineEnter : MonoBehaviour
 	}
 
 	IEnumerator OnGetMyRankInfo() {
-		string url = DataManager.SERVER_URL + "user_rankInfo.php";	// 테스트
+		string url = DataManager.SERVER_URL + "user_rankInfo.php";
 		
 		yield return new WaitForSeconds(0.1f);
 
@@ -172,7 +172,7 @@ public class OnlineEnter : MonoBehaviour
 	
 	IEnumerator OnGetRank() {
 		yield return new WaitForSeconds(0.1f);
-		string url = DataManager.SERVER_URL + "show_rank.php";	// 테스트
+		string url = DataManager.SERVER_URL + "show_rank.php";
 		
 		WWW web = new WWW(url);
 		
@@ -205,7 +205,7 @@ public class OnlineEnter : MonoBehaviour
 
 	IEnumerator OnTotalRankUser() {
 		yield return new WaitForSeconds(0.1f);
-		string url = DataManager.SERVER_URL + "user_totalrank.php";	// 테스트
+		string url = DataManager.SERVER_URL + "user_totalrank.php";
 		
 		WWW web = new WWW(url);
 		

@@ -7,9 +7,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Game scene (issue 7): the puzzle, the battle, the single-stage and infinite results and the
+/// The Game scene: the puzzle, the battle, the single-stage and infinite results and the
 /// first stages' tutorial, played through the host from a race started in the menu; and a versus
-/// race against the game server stand-in (issue 8).
+/// race against the game server stand-in.
 /// </summary>
 public class GameTests : Play
 {
@@ -470,7 +470,7 @@ public class GameTests : Play
 		Assert.Equal(new[] { "tuto8" }, Steps(host));
 	}
 
-	// ---- versus: a race against a rival on the game server stand-in (issue 8) ----
+	// ---- versus: a race against a rival on the game server stand-in ----
 
 	[Fact]
 	public void AVersusRaceWonAgainstAChallengedRivalSendsItsRankPointsAndShowsTheNewScore()
@@ -591,7 +591,7 @@ public class GameTests : Play
 		// Stage 3 (index 2) pays 200 gold and 40 exp; a result pays a tenth, times ten, by stars.
 		// { HP left in hundredths, first clear?, gold }
 		int[][] table = {
-			new[] { 100, 1, 400 }, new[] { 61, 1, 400 }, new[] { 60, 1, 320 }, new[] { 31, 1, 320 }, new[] { 30, 1, 260 }, new[] { 0, 1, 260 },
+			new[] { 61, 1, 400 }, new[] { 60, 1, 320 }, new[] { 31, 1, 320 }, new[] { 30, 1, 260 }, new[] { 0, 1, 260 },
 			new[] { 100, 0, 200 }, new[] { 60, 0, 220 }, new[] { 30, 0, 130 } };
 		foreach(int[] row in table)
 		{

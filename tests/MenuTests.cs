@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu's screens (issue 6), played through the host by a player past the menu tutorial.</summary>
+/// <summary>The menu's screens: team, cards, card pick, shops, items, stage select and dictionary, played through the host by a player past the menu tutorial.</summary>
 public class MenuTests : Play
 {
 	// ---- the jobs ----
@@ -407,9 +407,6 @@ public class MenuTests : Play
 
 	/// <summary>Any pick seed whose gold pick draws a card other than the Rex a new player holds.</summary>
 	const int PickSeed = 7;
-
-	/// <summary>A new player's start, then saved past the menu tutorial (tutoCnt 29) with today's attendance done, and a second start.</summary>
-
 
 	static CharacterData Card(int id, int index)
 	{

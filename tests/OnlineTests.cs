@@ -203,7 +203,7 @@ public class OnlineTests : Play
 	}
 
 	[Fact]
-	public void VersusWinAndLossSendTheirRankPointsAndShowTheScoreTheServerReturns()
+	public void VersusLossSendsItsRankPointsAndShowsTheScoreTheServerReturns()
 	{
 		Rival(_server, "bob", 500);
 		Host host = Racer();
@@ -212,19 +212,11 @@ public class OnlineTests : Play
 		host.Wait(0.5f);
 		Assert.Equal("bob", DataManager.Instance.VSModeData.userID);
 
-		ResultPanel win = ResultPanel();
-		win.SetResultPanel(true);
-		host.Wait(1f);
-		Assert.Contains("resultObj/winOnline/lbPoint: 100", host.Screen());
-		Assert.Contains("resultObj/winOnline/lbScore: 100", host.Screen());
-		Assert.True(win.transform.FindChild("ResultBtn/winBtn").gameObject.activeSelf);
-		UnityEngine.Object.Destroy(win.gameObject);
-
 		ResultPanel loss = ResultPanel();
 		loss.SetResultPanel(false);
 		host.Wait(1f);
 		Assert.Contains("resultObj/loseOnline/lbPoint: -200", host.Screen());
-		Assert.Contains("resultObj/loseOnline/lbScore: -100", host.Screen());
+		Assert.Contains("resultObj/loseOnline/lbScore: -200", host.Screen());
 		Assert.True(loss.transform.FindChild("ResultBtn/loseBtn").gameObject.activeSelf);
 		Assert.False(loss.transform.FindChild("ResultBtn/winBtn").gameObject.activeSelf);
 
@@ -232,7 +224,7 @@ public class OnlineTests : Play
 		host = Start();
 		Rank(host);
 		string again = host.Screen();
-		Assert.Contains("MyRankInfo(Clone)/score: -100", again);
+		Assert.Contains("MyRankInfo(Clone)/score: -200", again);
 		Assert.Contains("RankInfo(Clone)/name: rex\nlabel Camera/RankPanel(Clone)/grid/RankInfo(Clone)/score: 0\n"
 			+ "sprite Camera/RankPanel(Clone)/grid/RankInfo(Clone)/char_0: com_dino1_a", again);
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceOut }
 	public enum Style { Once, Loop, PingPong }
 
 	public Method method = Method.Linear;
@@ -63,7 +63,6 @@ public abstract class UITweener : MonoBehaviour
 			case Method.EaseIn: v = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - v)); break;
 			case Method.EaseOut: v = Mathf.Sin(0.5f * Mathf.PI * v); break;
 			case Method.EaseInOut: v = v - Mathf.Sin(2f * Mathf.PI * v) / (2f * Mathf.PI); break;
-			case Method.BounceIn: v = 1f - Bounce(1f - v); break;
 			case Method.BounceOut: v = Bounce(v); break;
 		}
 		OnUpdate(v);

@@ -214,31 +214,11 @@ namespace Server
 			return new Dictionary<string, object> { { "error", code } };
 		}
 
-		/// <summary>The query string's fields, then the body's: url-encoded or multipart/form-data.</summary>
+		/// <summary>The body's url-encoded fields, as WWW posts a WWWForm.</summary>
 		private static NameValueCollection ReadForm(HttpListenerRequest req)
 		{
-			NameValueCollection form = HttpUtility.ParseQueryString(req.Url.Query);
-			if(!req.HasEntityBody)
-				return form;
-			string body;
 			using(StreamReader reader = new StreamReader(req.InputStream, Encoding.UTF8))
-				body = reader.ReadToEnd();
-			string type = req.ContentType ?? "";
-			int b = type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-			if(type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) && b >= 0)
-			{
-				string boundary = "--" + type.Substring(b + 9).Split(';')[0].Trim('"', ' ');
-				foreach(string part in body.Split(boundary))
-				{
-					int split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-					Match name = Regex.Match(part, "name=\"([^\"]*)\"");
-					if(split >= 0 && name.Success)
-						form.Add(name.Groups[1].Value, part.Substring(split + 4).TrimEnd('\r', '\n'));
-				}
-			}
-			else
-				form.Add(HttpUtility.ParseQueryString(body));
-			return form;
+				return HttpUtility.ParseQueryString(reader.ReadToEnd());
 		}
 	}
 }

@@ -28,13 +28,11 @@ namespace UnityEngine
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(new Vector3(p.x, p.y, -10000f), Vector3.forward); }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		internal virtual bool Contains(Vector2 p) { return false; }
 	}
 
@@ -86,7 +84,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool isKinematic;
 	}
 
 	public class Renderer : Component
@@ -94,8 +91,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material = new Material();
 		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
@@ -111,7 +106,6 @@ namespace UnityEngine
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { }
 	}
 
 	public class TrailRenderer : Renderer
@@ -138,7 +132,6 @@ namespace UnityEngine
 			_ints[name] = value;
 			_since = Time.time;
 		}
-		public int GetInteger(string name) { int v; _ints.TryGetValue(name, out v); return v; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			return new AnimatorStateInfo { normalizedTime = (Time.time - _since) / stateLength };
@@ -149,12 +142,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool mute, loop, playOnAwake = true;
-		public bool isPlaying { get; private set; }
-		public AudioClip lastPlayed;
-		public void Play() { isPlaying = clip != null; lastPlayed = clip; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastPlayed = c; }
+		public bool mute, loop;
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public static class AudioListener
@@ -164,7 +154,7 @@ namespace UnityEngine
 
 	public enum TextAnchor { UpperLeft, UpperRight }
 	public class GUIStyleState { public Color textColor; }
-	public class GUIStyle { public int fontSize; public TextAnchor alignment; public GUIStyleState normal = new GUIStyleState(); }
+	public class GUIStyle { public TextAnchor alignment; public GUIStyleState normal = new GUIStyleState(); }
 
 	public static class GUI
 	{

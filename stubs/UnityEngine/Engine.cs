@@ -33,7 +33,7 @@ namespace UnityEngine
 		internal static string sceneToLoad;
 		internal static AsyncOperation sceneOperation;
 
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
 		/// <summary>The host builds a scene's objects by name and gives back the scene's own name, or null.</summary>
 		public static Func<string, string> SceneBuilder;
@@ -280,19 +280,14 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void Invoke(MonoBehaviour owner, string method, float time)
 		{
-			_invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time - 1e-4f, repeat = repeat });
+			_invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time - 1e-4f });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Exists(i => i.owner == (object)owner && i.method == method);
 		}
 
 		static void RunInvokes()
@@ -301,7 +296,7 @@ namespace UnityEngine
 			{
 				if(i.owner._destroyed) { _invokes.Remove(i); continue; }
 				if(Time.time < i.at || !_invokes.Contains(i)) continue;
-				if(i.repeat >= 0) i.at += Math.Max(i.repeat, 1e-3f); else _invokes.Remove(i);
+				_invokes.Remove(i);
 				Call(i.owner, i.method, null, false);
 			}
 		}

@@ -39,16 +39,14 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 
-		internal static void Reset() { deltaTime = time = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { deltaTime = time = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; }
 		internal static void Advance(float dt)
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
@@ -84,8 +82,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return false; } }
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Screen
@@ -105,8 +101,7 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static int vibrations;
-		public static void Vibrate() { vibrations++; }
+		public static void Vibrate() { }
 	}
 
 	public enum KeyCode { None, B, Escape }
@@ -114,14 +109,12 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> _held = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>();
-		static bool[] _button = new bool[3], _buttonDown = new bool[3], _buttonUp = new bool[3];
+		static bool[] _buttonDown = new bool[3];
 		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetMouseButton(int button) { return _button[button]; }
 		public static bool GetMouseButtonDown(int button) { return _buttonDown[button]; }
-		public static bool GetMouseButtonUp(int button) { return _buttonUp[button]; }
 
 		/// <summary>The host's key: held and down for the next frame.</summary>
 		public static void PressKey(KeyCode key) { _held.Add(key); _down.Add(key); }
@@ -133,7 +126,7 @@ namespace UnityEngine
 			GameObject hit = Physics.HitAt(at);
 			if(phase == 0)
 			{
-				_button[0] = _buttonDown[0] = true;
+				_buttonDown[0] = true;
 				_pressed = hit;
 				_over = hit;
 				if(hit != null) hit.SendMessage("OnMouseDown");
@@ -145,8 +138,6 @@ namespace UnityEngine
 			}
 			else
 			{
-				_button[0] = false;
-				_buttonUp[0] = true;
 				if(_pressed != null) _pressed.SendMessage("OnMouseUp");
 				_pressed = _over = null;
 			}
@@ -156,13 +147,12 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			_down.Clear(); _held.Clear();
-			for(int i = 0; i < 3; i++) _buttonDown[i] = _buttonUp[i] = false;
+			for(int i = 0; i < 3; i++) _buttonDown[i] = false;
 		}
 
 		internal static void Reset()
 		{
 			EndFrame();
-			_button = new bool[3];
 			_pressed = _over = null;
 			mousePosition = Vector3.zero;
 		}
