@@ -77,7 +77,7 @@ public class Host
 		Frame();
 	}
 
-	/// <summary>The scene, then each active object's label text, sprite and collider.</summary>
+	/// <summary>The scene, then each active object's label text, sprite, colour other than white, slider value and collider.</summary>
 	public string Screen()
 	{
 		StringBuilder sb = new StringBuilder("scene " + Scene + "\n");
@@ -104,6 +104,11 @@ public class Host
 		if(sprite != null && sprite.enabled) sb.Append("sprite ").Append(path).Append(": ").Append(sprite.spriteName).Append('\n');
 		SpriteRenderer art = go.GetComponent<SpriteRenderer>();
 		if(art != null && art.enabled && art.sprite != null) sb.Append("sprite ").Append(path).Append(": ").Append(art.sprite.name).Append('\n');
+		UIWidget widget = go.GetComponent<UIWidget>();
+		if(widget != null && widget.enabled && !widget.color.Equals(Color.white))
+			sb.Append("colour ").Append(path).Append(string.Format(CultureInfo.InvariantCulture, ": {0:0.##} {1:0.##} {2:0.##} {3:0.##}", widget.color.r, widget.color.g, widget.color.b, widget.color.a)).Append('\n');
+		UISlider slider = go.GetComponent<UISlider>();
+		if(slider != null && slider.enabled) sb.Append("slider ").Append(path).Append(string.Format(CultureInfo.InvariantCulture, ": {0:0.###}", slider.value)).Append('\n');
 		Collider collider = go.GetComponent<Collider>();
 		if(collider != null && collider.enabled)
 		{

@@ -72,7 +72,7 @@ namespace UnityEngine
 			if(e.TryGetProperty("active", out v)) go._active = v.GetBoolean();
 			if(e.TryGetProperty("tag", out v)) go.tag = v.GetString();
 			if(parent != null) go.transform.parent = parent;
-			if(e.TryGetProperty("position", out v)) go.transform.localPosition = (Vector3)Convert(v, typeof(Vector3), null);
+			go.transform.localPosition = e.TryGetProperty("position", out v) ? (Vector3)Convert(v, typeof(Vector3), null) : Vector3.zero;
 			if(e.TryGetProperty("scale", out v)) go.transform.localScale = (Vector3)Convert(v, typeof(Vector3), null);
 			if(e.TryGetProperty("components", out v))
 				foreach(JsonElement c in v.EnumerateArray())
