@@ -45,8 +45,8 @@ public class BlockToolManager : MonoBehaviour
 				float tileYMargin = i % 2 * TILE_MARGIN_HIGHT;
 
 				//ブロック生成
-				blockPrefab = Instantiate (blockPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-				block [i, j] = blockPrefab.GetComponent<CustomBlock> ();
+				GameObject tile = Instantiate (blockPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				block [i, j] = tile.GetComponent<CustomBlock> ();
 
 				block[i, j].transform.parent = board.transform;
 				block[i, j].transform.localPosition = new Vector2((i * TILE_SIZE.x),(j * TILE_SIZE.y + tileYMargin));

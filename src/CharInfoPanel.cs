@@ -177,7 +177,7 @@ public class CharInfoPanel : MonoBehaviour
 
 						expObj[i].SetActive(true);
 
-						lbLv[i].text = string.Empty + (_level[i]+1);
+						lbLv[i].text = "Lv. " + (_level[i]+1);
 
 						var fPos = (float)_expUpdate[i] / (float)data.list[_level[i]].reqExp;
 						slider[i].value = fPos;

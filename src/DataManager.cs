@@ -247,7 +247,7 @@ public class DataManager : MonoBehaviour {
 
 	public bool IsOnline {
 		get {return _isOnline;}
-		set {_isOnline = false;}
+		set {_isOnline = value;}
 	}
 	#endregion
 
@@ -689,9 +689,9 @@ public class DataManager : MonoBehaviour {
 			fatiqueEmpty = true;
 		}
 		else {
-			// A _resetTimer of 0 means no refill was running, because the meter was full. Counting
+			// No refill runs while the meter is full (a _resetTimer of 0 says so too). Counting
 			// starts from now, so the refill time is measured from the first spend.
-			if(_resetTimer == 0) {
+			if(_resetTimer == 0 || myData.fatique[0] >= 5) {
 				_resetTimer = (int)CalculateTime();
 				_fatiqueTimer.Reset(CHARGE_TIME);
 			}
@@ -713,7 +713,7 @@ public class DataManager : MonoBehaviour {
 		
 		#region 온라인 발전기 제한 시간 없음
 		if(myData.fatique[1] > 0) {
-			if(_resetOnlineTimer == 0) {
+			if(_resetOnlineTimer == 0 || myData.fatique[1] >= 5) {
 				_resetOnlineTimer = (int)CalculateTime();
 				_onlineTimer.Reset(ONLINE_CHARGE_TIME);
 			}
@@ -963,6 +963,7 @@ public class DataManager : MonoBehaviour {
 	}
 
 	IEnumerator OnCashUpdate(int getCash) {		
+		_tempGetCash = getCash;
 		yield return new WaitForSeconds(0.1f);
 
 		myData.cash += getCash;
@@ -971,6 +972,7 @@ public class DataManager : MonoBehaviour {
 	}
 
 	IEnumerator OnGoldUpdate(int getGold) {		
+		_tempGetGold = getGold;
 		yield return new WaitForSeconds(0.1f);
 
 		myData.gold += getGold;
@@ -1082,6 +1084,7 @@ public class DataManager : MonoBehaviour {
 	}
 
 	IEnumerator OnTutoUpdate(int idx) {		
+		tempIdx = idx;
 		yield return new WaitForSeconds(0.1f);
 
 		myData.tutoCnt = idx;

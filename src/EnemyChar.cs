@@ -59,8 +59,8 @@ public class EnemyChar : MonoBehaviour
 
 	private void SetEnemyCharacter ()
 	{
-		// A zero ID marks an empty slot. Only one slot is skipped.
-		if (charId [characterIndex] == 0)
+		// A zero ID marks an empty slot; every empty slot is skipped.
+		while (characterIndex < 3 && charId [characterIndex] == 0)
 			characterIndex ++;
 		
 

@@ -376,6 +376,7 @@ public class GameManager : MonoBehaviour {
             {
                 vsTimeRot.enabled = false;
                 vsTimeRot.transform.localRotation = Quaternion.identity;
+                timelimit.mute = true;
             }
         }
     }

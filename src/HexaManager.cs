@@ -152,7 +152,7 @@ public class HexaManager : MonoBehaviour {
 			_instanceSkillBlick = false;
 			if(_comboTime > 0){
 				StopCoroutine("ThreeBlockCheck");
-				StartCoroutine(ThreeBlockCheck(oldComboCnt));
+				StartCoroutine("ThreeBlockCheck", oldComboCnt);
 				yield return new WaitForSeconds(_comboTime);
 			}else{
 				yield return null;

@@ -434,6 +434,7 @@ public class LobbyEvent : MonoBehaviour {
   //로컬 장착 상태 갱신 루틴
   IEnumerator OnInvenEquip(CharacterData data)
   {
+    _tempData = data;
     yield return new WaitForSeconds(0.1f);
 
     //로컬 데이터 갱신 부분 
@@ -451,6 +452,9 @@ public class LobbyEvent : MonoBehaviour {
 
   IEnumerator OnExpUpdate(int charId,int charLevel,int charExp)
   {
+    _tempPid = charId;
+    _tempLv = charLevel;
+    _tempExp = charExp;
     yield return new WaitForSeconds(0.1f);
 
     //로컬 데이터 갱신 부분 
@@ -477,6 +481,8 @@ public class LobbyEvent : MonoBehaviour {
   #region 로컬 슬롯 구매 루틴 - bug 발견
   IEnumerator OnBuySlot(int _slotN,PlayerInfo _playerInfo)
   {
+    _tempSlot = _slotN;
+    _tempPlayinfo = _playerInfo;
     Debug.Log(_slotN);
     yield return new WaitForSeconds(0.1f);
     // Slot 1 is paid with gold at costData entry 0 and slot 2 with cash at entry 1; any other slot

@@ -130,9 +130,8 @@ public class MapInfoPanel : MonoBehaviour
     else
     {
       _lbBest.text = "Point";
-      // In versus modes the score label shows the rank points instead; a 0 score prints as empty
-      // here because of the format.
-      _scoreNum.text = string.Format("{0:#,###}", DataManager.Instance.MyRankData.score);
+      // In versus modes the score label shows the rank points instead, 0 included.
+      _scoreNum.text = string.Format("{0:#,##0}", DataManager.Instance.MyRankData.score);
       _lbStarCount.gameObject.SetActive(false);
       _starSpr.gameObject.SetActive(false);
     }

@@ -152,6 +152,7 @@ public class PickCharInfo : MonoBehaviour
     /// </summary>
     IEnumerator OnConsumeGold(int cost)
     {
+        _tempCost = cost;
         yield return new WaitForSeconds(0.1f);
         // Equal gold is enough; for example, 1,000 gold buys a 1,000 pick and leaves 0.
         if (DataManager.Instance.myData.gold < cost)
@@ -183,6 +184,7 @@ public class PickCharInfo : MonoBehaviour
     /// </summary>
     IEnumerator OnConsumeCash(int cost)
     {       
+        _tempCost = cost;
         if (DataManager.Instance.myData.cash < cost)
         {
             _popupBtn = LobbyBase.LoadPanel("Popup");
@@ -205,14 +207,14 @@ public class PickCharInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Both retry methods charge cash using _tempCost.
+    /// Each retry charges its own currency, the last cost tried (_tempCost).
     /// </summary>
     public void ReConsumeGold()
     {
         if (_popupBtn != null)
             Destroy(_popupBtn);
 
-        StartCoroutine(OnConsumeCash(_tempCost));
+        StartCoroutine(OnConsumeGold(_tempCost));
     }
 
     public void ReConsumeCash()

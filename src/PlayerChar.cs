@@ -48,12 +48,11 @@ public class PlayerChar : MonoBehaviour {
     }
 
     /// <summary>
-    /// An empty slot 0 moves to slot 1, but only one empty slot is skipped. Animation state 2 is
-    /// set when none remain.
+    /// Empty slots are skipped. Animation state 2 is set when none remain.
     /// </summary>
     private void SetPlayerCharacter()
     {
-        if (DataManager.Instance.myData.charDataList[characterIndex].characterId == 0)
+        while (characterIndex < maxCharacterIndex && DataManager.Instance.myData.charDataList[characterIndex].characterId == 0)
         {
             characterIndex++;
         }

@@ -154,12 +154,12 @@ public class ResultPanel : MonoBehaviour
                 {
                     case 1:
                         resultGold = Mathf.RoundToInt((gold * 0.5f) + (gold * 0.15f));
-                        resultExp = Mathf.RoundToInt((exp * 0.5f) + (exp * 0.3f));
+                        resultExp = Mathf.RoundToInt((exp * 0.5f) + (exp * 0.15f));
                         break;
 
                     case 2:
-                        resultGold = Mathf.RoundToInt((gold * 0.5f) + (gold * 0.6f));
-                        resultExp = Mathf.RoundToInt((exp * 0.5f) + (exp * 0.6f));
+                        resultGold = Mathf.RoundToInt((gold * 0.5f) + (gold * 0.3f));
+                        resultExp = Mathf.RoundToInt((exp * 0.5f) + (exp * 0.3f));
                         break;
 
                     case 3:
@@ -285,6 +285,14 @@ public class ResultPanel : MonoBehaviour
             else
             {
                 Debug.Log("error: query fail");
+
+                vsMode = b;
+
+                _popupBtn = LobbyBase.LoadPanel("Popup");
+                _popupBtn.transform.FindChild("popupObj").GetComponent<UIPanel>().depth = 10;
+                _popupBtn.GetComponent<Popup>().popupState = PopupState.Confirm;
+                _popupBtn.GetComponent<Popup>().SetMessageLabel(DataManager.Instance.GetTextData(2), string.Empty);
+                _popupBtn.GetComponent<Popup>().confirmBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(this, "Rankingupdate"));
             }
         }
 

@@ -37,10 +37,10 @@ public class ShakeManager : MonoBehaviour {
 		}else{
 			_isShaking = false;
 			
-			// After a shake, the target is pinned to its origin every frame, which overrides any
-			// other movement of it.
+			// After a shake, the target is put back at its origin once.
 			if(_targetObj != null){
 				_targetObj.transform.position = _originPosition;
+				_targetObj = null;
 			}
 		}
 	}

@@ -1226,9 +1226,7 @@ public class SkillManager : MonoBehaviour {
 		
 		if (isDodge == false)
 		{
-			// Uses 0.2 per wave, not the 0.1 used by the attack and shake timings, so with many
-			// waves the critical display comes later than the hits.
-			GameManager.Instance.ShowCritcal(((waitTime) * 0.2f + 1.5f) + 0.1f + 0.2f, false);
+			GameManager.Instance.ShowCritcal(((waitTime) * 0.1f + 1.5f) + 0.1f + 0.2f, false);
 		}
 		
 		HexaManager.Instance.blockBoard.GetComponent<ObjectShake>().

@@ -11,7 +11,7 @@ public class fingerAnim : MonoBehaviour {
 	
 	/// <summary>
 	/// state picks tap, swipe or sword swipe; tutoPlay turns true one second later and false again
-	/// when disabled.
+	/// when disabled, which also cancels a pending turn.
 	/// </summary>
 	void OnEnable(){
 		_fingerAnim.SetInteger("state" , index);
@@ -20,6 +20,7 @@ public class fingerAnim : MonoBehaviour {
 	}
 	
 	void OnDisable(){
+		CancelInvoke();
 		GameManager.Instance.tutoPlay = false;
 	}
 	

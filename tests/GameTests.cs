@@ -328,7 +328,7 @@ public class GameTests : Play
 		host.Tap("panelBtn");
 		host.Wait(2f);
 		string cards = host.Screen();
-		Assert.Contains("label Camera/resultObj/charExpPanel/slot0/lbLv: 3", cards);
+		Assert.Contains("label Camera/resultObj/charExpPanel/slot0/lbLv: Lv. 3", cards);
 		Assert.Contains("sprite Camera/resultObj/charExpPanel/slot0/lvUp: lvup", cards);
 		Assert.Contains("collider Camera/resultObj/ResultBtn/winBtn", cards);
 		MyData saved = Saved;
@@ -434,6 +434,7 @@ public class GameTests : Play
 
 		PlayOn(host, () => GameManager.Instance.gameState == GameManager.GameState.END);
 		host.Wait(3f);
+		Assert.False(GameManager.Instance.tutoPlay, "a step done within a second of showing leaves nothing to hold the clock");
 		host.Tap("winSingle/nextBtn");
 		host.Wait(2f);
 		host.Tap("winSingle/nextBtn");
@@ -592,7 +593,7 @@ public class GameTests : Play
 		// { HP left in hundredths, first clear?, gold }
 		int[][] table = {
 			new[] { 61, 1, 400 }, new[] { 60, 1, 320 }, new[] { 31, 1, 320 }, new[] { 30, 1, 260 }, new[] { 0, 1, 260 },
-			new[] { 100, 0, 200 }, new[] { 60, 0, 220 }, new[] { 30, 0, 130 } };
+			new[] { 100, 0, 200 }, new[] { 60, 0, 160 }, new[] { 30, 0, 130 } };
 		foreach(int[] row in table)
 		{
 			data.SelectMapIndex = 2;

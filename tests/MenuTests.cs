@@ -201,7 +201,9 @@ public class MenuTests : Play
 	[Fact]
 	public void RaceStartNeedsACardThenSpendsStaminaShowsVersusAndLoadsTheGame()
 	{
-		Host host = Veteran();
+		// Ten minutes into refilling the fifth point.
+		int now = 0;
+		Host host = Veteran(d => { now = (int)DataManager.Instance.CalculateTime(); d.fatique[0] = 4; d.timer = now - 600; });
 		host.Tap("singleStartBtn");
 		host.Wait(1f);
 		host.Tap("gameStartBtn");
@@ -217,6 +219,13 @@ public class MenuTests : Play
 		host.Wait(1f);
 		host.TapAt(-240, 20);
 		host.Wait(1f);
+		// A bought point fills the meter, so the refill stops.
+		host.Tap("fatique");
+		host.Wait(1f);
+		host.TapAt(-147, 20);
+		host.Tap("okBtn");
+		host.Wait(1f);
+		Assert.Contains("lbFatiqueTime: FULL", host.Screen());
 		host.Tap("singleStartBtn");
 		host.Wait(1f);
 		host.Tap("gameStartBtn");
@@ -235,6 +244,8 @@ public class MenuTests : Play
 		Assert.Equal("Loading", host.Scene);
 		Assert.Equal("Game", SceneManager.Instance.sceneName);
 		Assert.Equal(4, Saved.fatique[0]);
+		// The refill is timed from this spend, not from the one before the meter filled.
+		Assert.InRange(Saved.timer, now, now + 60);
 	}
 
 	[Fact]

@@ -85,20 +85,21 @@ public class OnlineTests : Play
 	[Fact]
 	public void RankButtonShowsMyRankTheChallengersAndTheWholeListThenReusesThem()
 	{
-		for(int i = 1; i <= 31; i++)
-			Rival(_server, "r" + i.ToString("00"), 3200 - 100 * i);
+		// Mid-table: the challengers' first rank, 33, is above their count, 31.
+		for(int i = 1; i <= 62; i++)
+			Rival(_server, "r" + i.ToString("00"), 6300 - 100 * i);
 		Host host = Racer();
 		Rank(host);
 		string challengers = host.Screen();
-		Assert.Contains("MyRankInfo(Clone)/rankOrder: 32", challengers);
+		Assert.Contains("MyRankInfo(Clone)/rankOrder: 63", challengers);
 		Assert.Contains("MyRankInfo(Clone)/name: rex", challengers);
 		Assert.Contains("MyRankInfo(Clone)/score: 0", challengers);
-		Assert.Contains("RankInfo(Clone)/rankOrder: 2\n", challengers);
-		Assert.Contains("RankInfo(Clone)/name: r02", challengers);
+		Assert.Contains("RankInfo(Clone)/rankOrder: 33\n", challengers);
+		Assert.Contains("RankInfo(Clone)/name: r33", challengers);
 		Assert.Contains("RankInfo(Clone)/score: 3,000", challengers);
 		Assert.Contains("RankInfo(Clone)/challengeBtn/lbBtn: " + Text(23), challengers);
-		Assert.DoesNotContain("name: r01", challengers);
-		Assert.Equal(32, DataManager.Instance.TotalRanKUser);
+		Assert.DoesNotContain("name: r32", challengers);
+		Assert.Equal(63, DataManager.Instance.TotalRanKUser);
 
 		host.Tap("userRankBtn");
 		host.Wait(0.1f);
@@ -108,15 +109,15 @@ public class OnlineTests : Play
 		foreach(RankInfo row in Host.Find("RankPanel(Clone)/grid").GetComponentsInChildren<RankInfo>())
 			rows.Add(row.name);
 		Assert.Equal("r01", rows[0]);
-		Assert.Equal("rex", rows[31]);
-		Assert.Equal(32, DataManager.Instance.myData.rankDataList.Count);
+		Assert.Equal("rex", rows[62]);
+		Assert.Equal(63, DataManager.Instance.myData.rankDataList.Count);
 
 		host.Tap("backBtn");
 		host.Wait(0.5f);
 		ServerDown();
 		Rank(host);
 		string again = host.Screen();
-		Assert.Contains("MyRankInfo(Clone)/rankOrder: 32", again);
+		Assert.Contains("MyRankInfo(Clone)/rankOrder: 63", again);
 		Assert.DoesNotContain("Popup(Clone)", again);
 	}
 
@@ -317,16 +318,25 @@ public class OnlineTests : Play
 	}
 
 	[Fact]
-	public void WithTheServerDownAVersusResultAsksAgainUntilTheServerAnswers()
+	public void AVersusResultTheServerDoesNotTakeAsksAgainUntilItDoes()
 	{
 		Rival(_server, "bob", 500);
 		Host host = Racer();
 		Rank(host);
 		host.Tap("challengeBtn");
 		host.Wait(0.5f);
-		ServerDown();
+		// First the server answers with an error (it holds no record of that uid), then it is out of reach.
+		int uid = DataManager.Instance.myData.uid;
+		DataManager.Instance.myData.uid = uid + 100;
 		ResultPanel win = ResultPanel();
 		win.SetResultPanel(true);
+		host.Wait(1f);
+		Assert.Contains("Popup(Clone)/popupObj/msglb: " + Text(2), host.Screen());
+		Assert.False(win.winOnline.activeSelf);
+
+		DataManager.Instance.myData.uid = uid;
+		ServerDown();
+		host.Tap("confirmBtn");
 		host.Wait(1f);
 		Assert.Contains("Popup(Clone)/popupObj/msglb: " + Text(2), host.Screen());
 		Assert.False(win.winOnline.activeSelf);
