@@ -582,7 +582,7 @@ public class GameManager : MonoBehaviour {
 		int gold = 0;
 		int exp = 0;
 		// Rounds the score down to a multiple of 10, e.g. 1234 becomes 1230.
-		int teamLv = Mathf.RoundToInt((int)(totalScore *0.1f))*10;
+		int score = Mathf.RoundToInt((int)(totalScore *0.1f))*10;
 		if(killCount > 0)
 		{
 			int num   = killCount-1;
@@ -594,7 +594,7 @@ public class GameManager : MonoBehaviour {
 			gold = DataManager.Instance.infniteData.list[num].gold;
 			exp = DataManager.Instance.infniteData.list[num].exp;
 		}
-		_resultPanel.SetInifiniteResultScore(teamLv,gold,exp,killCount,_destroyBlock,_critcalCount,_comboCount);
+		_resultPanel.SetInifiniteResultScore(score,gold,exp,killCount,_destroyBlock,_critcalCount,_comboCount);
 	}
 	//크리티컬 셋팅
 	public void CalculationCrit()

@@ -16,7 +16,7 @@ public class ResultPanel : MonoBehaviour
     public int point;
     public int score;
     private bool isWin;
-    private bool vsMode;
+    private bool vsWin;
 
     public void SetResultPanel(bool b)
     {
@@ -222,7 +222,7 @@ public class ResultPanel : MonoBehaviour
         {
             Object.Destroy(_loadingProgress);
         }
-        StartCoroutine(OnRankUpdate(point, vsMode));        
+        StartCoroutine(OnRankUpdate(point, vsWin));        
     }
 
     IEnumerator OnRankUpdate(int _point, bool b)
@@ -286,7 +286,7 @@ public class ResultPanel : MonoBehaviour
             {
                 Debug.Log("error: query fail");
 
-                vsMode = b;
+                vsWin = b;
 
                 _popupBtn = LobbyBase.LoadPanel("Popup");
                 _popupBtn.transform.FindChild("popupObj").GetComponent<UIPanel>().depth = 10;
@@ -305,7 +305,7 @@ public class ResultPanel : MonoBehaviour
                 LobbyBase.DestroyPanel(_loadingProgress);
             }
 
-            vsMode = b;
+            vsWin = b;
 
             _popupBtn = LobbyBase.LoadPanel("Popup");
             _popupBtn.transform.FindChild("popupObj").GetComponent<UIPanel>().depth = 10;
