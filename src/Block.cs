@@ -81,7 +81,7 @@ public class Block : MonoBehaviour
 	void OnEnable()
 	{
 		_myTrans.position = Vector2.zero;
-		anim.SetInteger("state", 0);
+		anim.SetInteger("state", (int)BlockAnimation.IDLE);
 	}
 
 	void OnDisable()
@@ -233,8 +233,6 @@ public class Block : MonoBehaviour
 			{
 				if (HexaManager.Instance.CheckBlockType(type))
 				{
-					int tempNum = HexaManager.Instance.matchBlock.Count;
-
 					HexaManager.Instance.matchBlock.Add(this);
 
 					HexaManager.Instance.BlockPress(GetBlockIndex());

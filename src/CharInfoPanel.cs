@@ -20,10 +20,10 @@ public class CharInfoPanel : MonoBehaviour
 	public GameObject[] expObj;
 	public int type;
 
-	int[] _charPid = new int[3];
-	int[] _charId = new int[3];
-	int[] _level = new int[3];
-	int[] _expUpdate = new int[3];
+	int[] _charPid = new int[DataManager.CHAR_COUNT];
+	int[] _charId = new int[DataManager.CHAR_COUNT];
+	int[] _level = new int[DataManager.CHAR_COUNT];
+	int[] _expUpdate = new int[DataManager.CHAR_COUNT];
 
 	int _upExp;
 	int _expCount;
@@ -37,7 +37,7 @@ public class CharInfoPanel : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 		{
 			lvUpObj[i].SetActive(false);
 
@@ -51,10 +51,9 @@ public class CharInfoPanel : MonoBehaviour
 				_charPid[i]=0;
 				_level[i] = 0;
 				_expUpdate[i] = 0;
-				lbLv[i].text = string.Empty+0;
+				lbLv[i].text = "0";
 				lbName[i].text = string.Empty;
-				var a =0f;
-				slider[i].value = a;
+				slider[i].value = 0f;
 			}
 			else
 			{
@@ -144,7 +143,7 @@ public class CharInfoPanel : MonoBehaviour
 		// A step runs while _expCount has not passed _upExp, so an award of N takes N + 1 steps.
 		if (_upExp >= _expCount)
 		{
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 			{
 				if (DataManager.Instance.myData.charDataList[i].characterId == 0)
 				{
@@ -191,7 +190,7 @@ public class CharInfoPanel : MonoBehaviour
 		}
 		else
 		{
-			for(int i=0; i<3; i++)
+			for(int i=0; i<DataManager.CHAR_COUNT; i++)
 			{
 				expObj[i].SetActive(false);
 			}
@@ -204,9 +203,9 @@ public class CharInfoPanel : MonoBehaviour
 		}
 		
 
-		// _updataCount reaches 3 when every slot is empty or saved. Type 0 gives the win buttons,
+		// _updataCount reaches CHAR_COUNT when every slot is empty or saved. Type 0 gives the win buttons,
 		// type 1 the lose buttons, and other values set nothing.
-		if (_updataCount >= 3 && _updateStart)
+		if (_updataCount >= DataManager.CHAR_COUNT && _updateStart)
 		{
 			switch(type)
 			{
@@ -226,7 +225,7 @@ public class CharInfoPanel : MonoBehaviour
 	void ShowBtn()
 	{
 		_showCharInfo = false;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 		{
 			if (_charId[i] == 0)
 			{
@@ -251,7 +250,7 @@ public class CharInfoPanel : MonoBehaviour
 			Destroy(_popupBtn);
 
 		_updataCount = 0;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 		{
 			if (_charId[i] == 0)
 			{

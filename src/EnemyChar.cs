@@ -31,8 +31,8 @@ public class EnemyChar : MonoBehaviour
 		_anim = _myTrans.FindChild ("PlayerChar").GetComponent<Animator>();
 		_sprRender = _myTrans.FindChild ("PlayerChar").FindChild ("players").GetComponent<SpriteRenderer> ();
 	
-		_charSprite = new Sprite[60];
-		for(int i=0; i<60; i++)
+		_charSprite = new Sprite[DataManager.MAX_CHARACTER];
+		for(int i=0; i<DataManager.MAX_CHARACTER; i++)
 		{
 			_charSprite[i] = Resources.Load("Texture/character/player"+(i+1), typeof(Sprite)) as Sprite;
 		}
@@ -60,14 +60,14 @@ public class EnemyChar : MonoBehaviour
 	private void SetEnemyCharacter ()
 	{
 		// A zero ID marks an empty slot; every empty slot is skipped.
-		while (characterIndex < 3 && charId [characterIndex] == 0)
+		while (characterIndex < maxCharacterIndex && charId [characterIndex] == 0)
 			characterIndex ++;
 		
 
-		// No enemy is left in the three slots, so state 2 is set and no stats are loaded.
-		if (characterIndex >= 3)
+		// No enemy is left in the three slots, so the Dead state is set and no stats are loaded.
+		if (characterIndex >= maxCharacterIndex)
 		{
-			SetAnimState (2);
+			SetAnimState ((int)CharacterState.Dead);
 			return;
 		}
 

@@ -75,8 +75,8 @@ public class EnemyFSM : FSMBase
         _sprRender = _myTrans.FindChild("PlayerChar/players").GetComponent<SpriteRenderer>();
         // Ids 1..60 map to index id-1. Indices 15..44 reuse player1..player15, so id 16 and id 31
         // both show player1; 45..59 load player46..player60.
-        _charSprite = new Sprite[60];
-        for (int i = 0; i < 60; i++)
+        _charSprite = new Sprite[DataManager.MAX_CHARACTER];
+        for (int i = 0; i < DataManager.MAX_CHARACTER; i++)
         {
             if (i < 15)
             {
@@ -855,8 +855,7 @@ public class EnemyFSM : FSMBase
             StartCoroutine(GameManager.Instance.CreateSound(SkillManager.Instance.sfx_destroyBlock[0], Vector3.zero));
         }
 
-        float a = _currentHP / _baseHp;
-        GameManager.Instance.SetEnemyHP(a);
+        GameManager.Instance.SetEnemyHP(_currentHP / _baseHp);
     }
 
     private void CreateEffect(int idx)
@@ -955,9 +954,7 @@ public class EnemyFSM : FSMBase
     /// </summary>
     public float CharacterTotalHP()
     {
-        float hpRate = _totalHp / _startHp;
-
-        return hpRate;
+        return _totalHp / _startHp;
     }
 
     public void ContinueBattle()

@@ -189,8 +189,7 @@ public class HexaManager : MonoBehaviour {
 		var tilePosX = TILE_SIZE.x * (x);
 		var tilePosY = (_adjustY - y) * TILE_SIZE.y;
 		
-		var tilePos = new Vector2(tilePosX, tilePosY + marginHight);
-		return tilePos;
+		return new Vector2(tilePosX, tilePosY + marginHight);
 	}
 
 	public void DestroyBlock(int x,int y){
@@ -409,8 +408,7 @@ public class HexaManager : MonoBehaviour {
 		_threeBlockCheck = false;
 		_tileReset = false;
 		
-		var bgObj = blockBg[(int)index.x, (int)_adjustY - (int)index.y];
-		var bgClass = bgObj.GetComponent<BlockBg>();
+		var bgClass = blockBg[(int)index.x, _adjustY - (int)index.y].GetComponent<BlockBg>();
 		bgClass.anim.SetInteger("state", 2);
 		
 		// The start block gets its dot only once a second block joins.
@@ -512,7 +510,7 @@ public class HexaManager : MonoBehaviour {
 		for(int ix=0;ix<TILE_NUM.x;ix++){
 			for(int iy=0;iy<TILE_NUM.y;iy++){
 				if(blocks[ix, iy] != null){
-					blocks[ix, iy].anim.SetInteger("state", 0);
+					blocks[ix, iy].anim.SetInteger("state", (int)BlockAnimation.IDLE);
 				}
 				blockBg[ix, iy].GetComponent<BlockBg>().anim.SetInteger("state", 1);
 			}

@@ -131,7 +131,7 @@ public class InfiniteResult : MonoBehaviour
 	
 	void OnEnable()
 	{
-		SystemManager.Instance.PlaySfx(6, 0.3f, 1f);
+		SystemManager.Instance.PlaySfx((int)SystemManager.AudioClipName.WIN, 0.3f, 1f);
 				
 	}
 

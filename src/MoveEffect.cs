@@ -30,7 +30,7 @@ public class MoveEffect : MonoBehaviour {
         EffectManager.Instance.PoolEffect(gameObject);
     }
 
-	public void StartTween(float duration, Vector3 endPos, Holoville.HOTween.EaseType type, float delay = 0, Transform tr = null)
+	public void StartTween(float duration, Vector3 endPos, EaseType type, float delay = 0, Transform tr = null)
 	{
 		if(tr == null)
 		{

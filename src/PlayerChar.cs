@@ -35,8 +35,8 @@ public class PlayerChar : MonoBehaviour {
         _playerFsm = GetComponent<PlayerFSM>();
         _sprRender = _myTrans.FindChild("PlayerChar/players").GetComponent<SpriteRenderer>();
 
-        _charSprite = new Sprite[60];
-        for (int i = 0; i < 60; i++)
+        _charSprite = new Sprite[DataManager.MAX_CHARACTER];
+        for (int i = 0; i < DataManager.MAX_CHARACTER; i++)
         {
             _charSprite[i] = Resources.Load("Texture/character/player" + (i+1), typeof(Sprite)) as Sprite;
         }
@@ -59,7 +59,7 @@ public class PlayerChar : MonoBehaviour {
 
         if (characterIndex >= maxCharacterIndex)
         {
-            SetAnimState(2);
+            SetAnimState((int)CharacterState.Dead);
             return;
         }
 

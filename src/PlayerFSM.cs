@@ -67,9 +67,9 @@ public class PlayerFSM : FSMBase
 
 		// Sixty slots in four runs of fifteen, each run reusing player1..player15, so ids 1, 16,
 		// 31 and 46 all get the same sprite.
-		_charSprite = new Sprite[60];
+		_charSprite = new Sprite[DataManager.MAX_CHARACTER];
 
-		for (int i = 0; i < 60; ++i)
+		for (int i = 0; i < DataManager.MAX_CHARACTER; ++i)
 		{
 			if (i < 15)
 			{
@@ -227,12 +227,12 @@ public class PlayerFSM : FSMBase
 	}
 
 	/// <summary>
-	/// Loads the slot at _characterIndex, skipping empty ones recursively; an index of 3 or more
-	/// means the whole team is down.
+	/// Loads the slot at _characterIndex, skipping empty ones recursively; an index of
+	/// CHAR_COUNT or more means the whole team is down.
 	/// </summary>
 	void SetPlayerCharacter()
 	{
-		if (_characterIndex >= 3)
+		if (_characterIndex >= DataManager.CHAR_COUNT)
 		{
 			SetState(CharacterState.Dead);
 			return;
@@ -276,7 +276,7 @@ public class PlayerFSM : FSMBase
 
 	void ShowCharacterBox()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 		{
 			if (i == _characterIndex)
 			{
@@ -299,7 +299,7 @@ public class PlayerFSM : FSMBase
 	/// </summary>
 	void CreateCharacterBox()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < DataManager.CHAR_COUNT; i++)
 		{
 			if (DataManager.Instance.myData.charDataList[i].characterId == 0)
 			{
@@ -345,9 +345,9 @@ public class PlayerFSM : FSMBase
 				}
 				else
 				{
-					// Ids above 45 are drawn only when gameMode is 0; otherwise the slot keeps its
+					// Ids above 45 are drawn only in a single game; otherwise the slot keeps its
 					// previous sprite.
-					if ((int)DataManager.Instance.gameMode == 0)
+					if (DataManager.Instance.gameMode == GameMode.SingleGame)
 					{
 						if (DataManager.Instance.myData.charDataList[i].characterId <= 45)
 						{
@@ -497,7 +497,7 @@ public class PlayerFSM : FSMBase
 
 	void TotalCharacterHP()
 	{
-		for (int i = 0; i < 3; ++i)
+		for (int i = 0; i < DataManager.CHAR_COUNT; ++i)
 		{
 			if (DataManager.Instance.myData.charDataList[i].characterId == 0)
 				continue;
@@ -512,16 +512,12 @@ public class PlayerFSM : FSMBase
 
 	void SetStarCount()
 	{
-		float a = _totalHp / _startHp;
-
-		GameManager.Instance.SetStarCount(a);
+		GameManager.Instance.SetStarCount(_totalHp / _startHp);
 	}
 
 	public float CharacterTotalHP()
 	{
-		float totalHp = _totalHp / _startHp;
-
-		return totalHp;
+		return _totalHp / _startHp;
 	}
 
 	/// <summary>
@@ -546,8 +542,6 @@ public class PlayerFSM : FSMBase
 
 	public float GetPlayerHP()
 	{
-		float playerHp = _currentHP / _baseHp;
-
-		return playerHp;
+		return _currentHP / _baseHp;
 	}
 }

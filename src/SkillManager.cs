@@ -285,8 +285,7 @@ public class SkillManager : MonoBehaviour {
 			HexaManager.Instance.CurrentDestroyBolckCnt++;
 			HexaManager.Instance.scoreDestroyCnt++;					// combo score
 			
-			int type = block.GetBlockType() + 1; 
-			bcolor = type;
+			bcolor = block.GetBlockType() + 1;
 			
 			// particle Go!
 			Vector3 startPos = (Vector3)block.GetBlockPosition();
