@@ -5,7 +5,7 @@ public class AttendPopup : MonoBehaviour {
 	public Transform _attendPanel;
 	GameObject _rewardPrefabs;
 	GameObject[] _rewardObj;	
-	int index = 25;
+	int rewardCount = DataManager.ATTEND_MAX_COUNT;
 	
 	public GameObject confirmBtn;
 	UILabel _lbConfirm;
@@ -15,11 +15,11 @@ public class AttendPopup : MonoBehaviour {
 	
 	void Awake(){
 		confirmBtn.GetComponent<BoxCollider>().enabled = false;	
-		_lbConfirm = confirmBtn.transform.FindChild("lbConfirm").gameObject.GetComponent<UILabel>() as UILabel;
+		_lbConfirm = confirmBtn.transform.FindChild("lbConfirm").gameObject.GetComponent<UILabel>();
 		
-		_rewardObj = new GameObject[index];
+		_rewardObj = new GameObject[rewardCount];
 		
-		for(int i=0;i<index;i++){
+		for(int i=0;i<rewardCount;i++){
 			_rewardObj[i] = LobbyBase.LoadPanel("reward");
 			_rewardObj[i].transform.parent = _attendPanel;
 			_rewardObj[i].transform.localScale = new Vector3(1f,1f,1f);
@@ -48,7 +48,7 @@ public class AttendPopup : MonoBehaviour {
 	public void SetAttendCount(int count){
 		currentDay = count;		
 		Debug.Log(currentDay + " 일 츨석");		
-		for(int i=0;i<index;i++){
+		for(int i=0;i<rewardCount;i++){
 			bool b = false;
 			if(i < currentDay){
 				b = true;	

@@ -157,7 +157,7 @@ public class CharInfo : MonoBehaviour
                     CardUpdate();
 
                 ShowTutorial();
-                LobbyManager.Instance.changeLobbyState.SetLobby(0, 0f);
+                LobbyManager.Instance.changeLobbyState.SetLobby((int)LobbyFlow.Play, 0f);
                 break;
 
             case SlotState.CloseSlot:
@@ -182,14 +182,14 @@ public class CharInfo : MonoBehaviour
             case SlotState.OpenSlot:
                 _plusBtn.SetActive(false);
                 _cardInfo.SetActive(true);
-                int medalidx = 0;
+                int cardIdx = 0;
                 int idx = charId;
                 if (idx >= 1 && idx <= 15)
                 {
                     _medal.spriteName   = "medal0";
                     _cardbg.spriteName  = "cardbg0";
                     _cardframe.spriteName = "cardframe0";
-                    medalidx = idx;
+                    cardIdx = idx;
                 }
                 else if (idx >= 16 && idx <= 30)
                 {
@@ -197,7 +197,7 @@ public class CharInfo : MonoBehaviour
                     _cardbg.spriteName  = "cardbg1";
                     _cardframe.spriteName = "cardframe1";
 
-                    medalidx = idx - 15;
+                    cardIdx = idx - 15;
                 }
                 else if (idx >= 31 && idx <= 45)
                 {
@@ -205,10 +205,10 @@ public class CharInfo : MonoBehaviour
                     _cardbg.spriteName  = "cardbg2";
                     _cardframe.spriteName = "cardframe2";
 
-                    medalidx = idx - 30;
+                    cardIdx = idx - 30;
                 }
 
-                _cardSprite.spriteName = "card" + medalidx;
+                _cardSprite.spriteName = "card" + cardIdx;
                 _upgrade.SetActive(true);
                 CardInfoUpdate();
 

@@ -44,7 +44,7 @@ public class LobbyEvent : MonoBehaviour {
   public RankData tempVsUserData = new RankData();
   //bug fix 캐릭터 개방 팝업
   private int _tempSlot;
-  private int _tempPid;
+  private int _tempCharId;
   private int _tempLv;
   private int _tempExp;
 
@@ -77,7 +77,7 @@ public class LobbyEvent : MonoBehaviour {
   public void EquipUpdate(CharacterData charData)
   {
     //선택된 카드 장착 해제 방식 - > 먼저 장착되있는 캐릭터를 찾는다.
-    for (int i = 0;i < 3;i++)
+    for (int i = 0;i < DataManager.CHAR_COUNT;i++)
     {
       // Any slot already holding this character is emptied first, so one character never sits in
       // two slots after the move.
@@ -113,7 +113,7 @@ public class LobbyEvent : MonoBehaviour {
 
     // Every slot is pushed back to the inventory so that the inventory equip flags match the
     // slots; a cleared slot with id 0 matches no inventory entry.
-    for (int i = 0;i < 3;i++)
+    for (int i = 0;i < DataManager.CHAR_COUNT;i++)
     {
       InvenSetEquipInfo(DataManager.Instance.myData.charDataList[i]);
     }
@@ -145,7 +145,7 @@ public class LobbyEvent : MonoBehaviour {
   {
     // Returns true as soon as any of the three slots holds an equipped card; with all three empty,
     // Ready must route to character selection.
-    for (int i = 0;i < 3;i++)
+    for (int i = 0;i < DataManager.CHAR_COUNT;i++)
     {
       if (DataManager.Instance.myData.charDataList[i].equip > 0)
         return true;
@@ -338,7 +338,7 @@ public class LobbyEvent : MonoBehaviour {
     {
       Destroy(_popupBtn);
     }
-    StartCoroutine(OnExpUpdate(_tempPid,_tempLv,_tempExp));
+    StartCoroutine(OnExpUpdate(_tempCharId,_tempLv,_tempExp));
   }
 
   public void ReEquipUpdate()
@@ -452,7 +452,7 @@ public class LobbyEvent : MonoBehaviour {
 
   IEnumerator OnExpUpdate(int charId,int charLevel,int charExp)
   {
-    _tempPid = charId;
+    _tempCharId = charId;
     _tempLv = charLevel;
     _tempExp = charExp;
     yield return new WaitForSeconds(0.1f);
