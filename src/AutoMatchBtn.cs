@@ -26,7 +26,7 @@ public class AutoMatchBtn : MonoBehaviour {
 		
 		_lobbyEvent = GameObject.Find("LobbyEvent").GetComponent<LobbyEvent>();	
 		
-		_lbBtn = _myTrans.FindChild("lbBtn").GetComponent<UILabel>() as UILabel;
+		_lbBtn = _myTrans.FindChild("lbBtn").GetComponent<UILabel>();
 		
 		rankData = new RankData();
 		rankData.CharID = new int[3];

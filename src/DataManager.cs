@@ -428,7 +428,7 @@ public class DataManager : MonoBehaviour {
 	/// </summary>
 	public void LoadMyRankOrder(JSONObject _json) {
 		_myRankData.rank = (int)_json.GetNumber("rank");
-		UnityEngine.Debug.Log("GetMyRankOrder!!!!!!!!!!!!!");
+		Debug.Log("GetMyRankOrder!!!!!!!!!!!!!");
 	}
 
 	/// <summary>
@@ -452,7 +452,7 @@ public class DataManager : MonoBehaviour {
 		}		
 
 		_myRankData.score = (int)_json.GetNumber("score");
-		UnityEngine.Debug.Log("GetMyRankInfo!!!!!!!!!!!!!");
+		Debug.Log("GetMyRankInfo!!!!!!!!!!!!!");
 	}
 
 
@@ -484,7 +484,7 @@ public class DataManager : MonoBehaviour {
 			myData.recommendRankDataList.Add(rankData);
 		}
 
-		UnityEngine.Debug.Log("GetRecommendRank!!!!!!!!!!!!!");
+		Debug.Log("GetRecommendRank!!!!!!!!!!!!!");
 		ChallengerUserLoad();
 	}
 
@@ -516,7 +516,7 @@ public class DataManager : MonoBehaviour {
 			myData.rankDataList.Add(rankData);
 		}
 
-		UnityEngine.Debug.Log("GetRank!!!!!!!!!!!!!");
+		Debug.Log("GetRank!!!!!!!!!!!!!");
 		Load();
 	}
 	#endregion
@@ -659,7 +659,7 @@ public class DataManager : MonoBehaviour {
 		if(_popupBtn != null) Destroy(_popupBtn);
 		
 		Debug.Log("BuyInfiniteFatique");
-		SystemManager.Instance.PlaySfx((int)Sfx.PopUp, 0.2f, 1f);
+		SystemManager.Instance.PlaySfx(Sfx.PopUp, 0.2f, 1f);
 		
 		_popupBtn = LobbyBase.LoadPanel("Popup");			
 		_popupBtn.GetComponent<Popup>().popupState = PopupState.YesNo;

@@ -135,7 +135,7 @@ public class Item : MonoBehaviour {
 		}
 		
 		if(DataManager.Instance.gameMode == GameMode.VsGame){
-			SystemManager.Instance.PlaySfx(4,0.2f,1);
+			SystemManager.Instance.PlaySfx(Sfx.UI_cash,0.2f,1);
 			
 			// Funds were only checked when the popup opened; the deduction itself does no second
 			// check.
@@ -147,7 +147,7 @@ public class Item : MonoBehaviour {
 			DataManager.Instance.Load();
 			
 		}else{
-			SystemManager.Instance.PlaySfx(4,0.2f,1);
+			SystemManager.Instance.PlaySfx(Sfx.UI_cash,0.2f,1);
 			
 			DataManager.Instance.myData.gold -= DataManager.Instance.costData.list[itemIndex].item_cost;
 			DataManager.Instance.myData.itemList[itemIndex]++;

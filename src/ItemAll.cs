@@ -127,26 +127,26 @@ public class ItemAll : MonoBehaviour {
 
 			// Each of the three item counts goes up by one, saving and reloading after each
 			// increment.
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < DataManager.ITEM_COUNT; i++) {
 				DataManager.Instance.myData.OnlineitemList[i]++;
 				
 				DataManager.Instance.DataSave();
 				DataManager.Instance.Load();
 			}
-			SystemManager.Instance.PlaySfx(4,0.2f,1);
+			SystemManager.Instance.PlaySfx(Sfx.UI_cash,0.2f,1);
 			
 			
 		}else{
 
 			DataManager.Instance.myData.gold -= DataManager.Instance.costData.list[itemIndex].item_cost;
 
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < DataManager.ITEM_COUNT; i++) {
 				DataManager.Instance.myData.itemList[i]++;
 				
 				DataManager.Instance.DataSave();
 				DataManager.Instance.Load();
 			}
-			SystemManager.Instance.PlaySfx(4,0.2f,1);
+			SystemManager.Instance.PlaySfx(Sfx.UI_cash,0.2f,1);
 		}
 		
 		// Goes through ItemPanel so the three single slots refresh their counts too, not just this

@@ -56,7 +56,7 @@ public class ItemPanel : MonoBehaviour {
 
 	public void ItemInit(){
 		
-		for (int i = 0; i <3; i++) {
+		for (int i = 0; i < DataManager.ITEM_COUNT; i++) {
 			// Assumes item holds at least three entries, assigned in the inspector.
 			item[i].Init(i);
 		}

@@ -52,7 +52,7 @@ public class MainLobby : LobbyBase
         _bgPanel.GetComponent<BgPanel>().MenuBgChange(false);
 
         // Assumes MainPanel.playerInfo holds at least three entries, one per team slot.
-        for(int i=0; i<3; i++)
+        for(int i=0; i<DataManager.CHAR_COUNT; i++)
         {
             _mainPanelScrip.playerInfo[i].GetComponent<PlayerInfo>().CardUpdate();
         }

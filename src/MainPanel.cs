@@ -10,10 +10,9 @@ public class MainPanel : MonoBehaviour {
   /// </summary>
   public void DisableChangeBtn()
   {
-    for (int i = 0;i < 3;i++)
+    for (int i = 0;i < DataManager.CHAR_COUNT;i++)
     {
       playerInfo[i].GetComponent<BoxCollider>().enabled = true;
-      playerInfo[i].transform.FindChild("cardchange");
       playerInfo[i].transform.FindChild("cardchange").gameObject.SetActive(false);
       playerInfo[i].transform.FindChild("cardInfo").FindChild("pocus").gameObject.SetActive(false);
     }

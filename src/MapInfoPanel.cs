@@ -28,7 +28,7 @@ public class MapInfoPanel : MonoBehaviour
     _myTrans = gameObject.GetComponent<Transform>();
     _scoreNum = _myTrans.FindChild("lbStageBestScore").GetComponent<UILabel>();
     // Starts at 0 because the {0:#,###} format prints an empty string for zero.
-    _scoreNum.text = string.Empty + 0;
+    _scoreNum.text = "0";
     _menuChange = _myTrans.FindChild("gameStartBtn").GetComponent<MenuChange>();
     _btnLabel = _menuChange.transform.FindChild("Label").GetComponent<UILabel>();
     _lbBest = _myTrans.FindChild("lbBest").GetComponent<UILabel>();
@@ -41,7 +41,7 @@ public class MapInfoPanel : MonoBehaviour
     int _score = score;
     if (_score <= 0)
     {
-      _scoreNum.text = string.Empty + 0;
+      _scoreNum.text = "0";
     }
     else
     {
@@ -70,7 +70,7 @@ public class MapInfoPanel : MonoBehaviour
   }
   public void ShowPlayer()
   {
-    for (int i = 0; i < 3; i++)
+    for (int i = 0; i < DataManager.CHAR_COUNT; i++)
     {
       //장착된 게 없다면 출력안되게
       if (DataManager.Instance.myData.charDataList[i].characterId == 0)

@@ -57,7 +57,7 @@ public class MenuChange : MonoBehaviour
 		switch(btn_menu)
 		{
 		case BtnMenu.Btn_Main :	// 메인으로 가기
-			StartCoroutine(LobbyChange(0));
+			StartCoroutine(LobbyChange((int)LobbyFlow.Play));
 			break;
 		case BtnMenu.Btn_Gacha :	// 가차를 누르면
 			StartCoroutine(LobbyChange(1));
@@ -139,7 +139,7 @@ public class MenuChange : MonoBehaviour
 		case BtnMenu.Btn_Back :	// 뒤로가기
 			// From the main page (state 0) a quit prompt is shown, but the final else below still
 			// queues LobbyChange(0), so state is reset to 0 under the popup.
-			if(LobbyManager.Instance.LobbyState == 0) {
+			if(LobbyManager.Instance.LobbyState == LobbyState.World) {
 				_popupBtn = LobbyBase.LoadPanel("Popup");
 				_popupBtn.GetComponent<Popup>().popupState = PopupState.YesNo;
 				_popupBtn.GetComponent<Popup>().SetMessageLabel(DataManager.Instance.GetTextData(9), string.Empty);
@@ -157,7 +157,7 @@ public class MenuChange : MonoBehaviour
 				}
 			}
 			else
-				StartCoroutine(LobbyChange(0));
+				StartCoroutine(LobbyChange((int)LobbyFlow.Play));
 			break;
 		case BtnMenu.Btn_Option :
 			_popupBtn = LobbyBase.LoadPanel("Popup");

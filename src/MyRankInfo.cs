@@ -47,7 +47,7 @@ public class MyRankInfo : MonoBehaviour
 	/// the sprite arrays three items.
 	/// </summary>
 	public void ShowPlayer() {
-		for(int i=0; i<3; ++i) {
+		for(int i=0; i<DataManager.CHAR_COUNT; ++i) {
 			if(DataManager.Instance.myData.charDataList[i].characterId == 0) {
 				_playerSpr[i].spriteName = "com_dino_blank";
 				_frameSpr[i].gameObject.SetActive(false);

@@ -35,7 +35,7 @@ public class OnlineEnter : MonoBehaviour
 			Destroy(_loadingProgress);
 
 		// Closing the error popup returns the lobby to the main page.
-		LobbyManager.Instance.LobbyState = 0;
+		LobbyManager.Instance.LobbyState = (int)LobbyFlow.Play;
 	}
 
 	public void OnlineModeEnter() {// 멀티모드 버튼 누르면 할 것. server에서 game data와 user data를 요청함.

@@ -33,7 +33,7 @@ public class charPanel : MonoBehaviour {
 	
 	void CreatePlayerVS()
 	{
-		for(int i=0; i<3; i++)
+		for(int i=0; i<DataManager.CHAR_COUNT; i++)
 		{
 			// A characterId of 0 means an empty slot, and its sprite is hidden.
 			if(DataManager.Instance.myData.charDataList[i].characterId == 0)
