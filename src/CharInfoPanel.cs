@@ -203,8 +203,8 @@ public class CharInfoPanel : MonoBehaviour
 		}
 		
 
-		// _updataCount reaches CHAR_COUNT when every slot is empty or saved. Type 0 gives the win buttons,
-		// type 1 the lose buttons, and other values set nothing.
+		// _updataCount reaches CHAR_COUNT when every slot is empty or saved. Type 0 gives the win
+		// buttons, type 1 the lose buttons, and other values set nothing.
 		if (_updataCount >= DataManager.CHAR_COUNT && _updateStart)
 		{
 			switch(type)
